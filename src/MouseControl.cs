@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class MouseControl : MonoBehaviour {
+	private float mx;
+	private float my;
+
+	void Start(){
+	}
+
+	void Update () {
+		if(Input.GetMouseButton(0)){
+			mx += Input.GetAxis("Mouse X");
+			my += Input.GetAxis("Mouse Y");
+			Quaternion rot = transform.rotation;
+			rot.eulerAngles = new Vector3(-3*my,3*mx,0);
+			transform.rotation=rot;
+		}
+	}
+}

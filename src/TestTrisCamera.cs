@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class TestTrisCamera : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+		Camera c = GetComponent<Camera>();
+		// Makes the camera render a depth texture that shaders can sample.
+		c.depthTextureMode = DepthTextureMode.Depth;
+		Debug.Log("SET DEP");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+	
+	void FixedUpdate () {
+	}
+}
