@@ -169,7 +169,7 @@ public class CarSimpleController : MonoBehaviour
         }
         if (coll.relativeVelocity.magnitude > 15)
         {
-            carAudio.bigCrash();
+            carAudio.bigCrash(1f);
         }
         else if (coll.relativeVelocity.magnitude > 2)
         {

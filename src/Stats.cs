@@ -15,7 +15,7 @@ public class Stats : MonoBehaviour {
     /// </summary>
     internal void setStat(Stat stat, float value) {
         string s = string.Empty;
-        if (stat == Stat.Speed) {
+        if (stat == Stat.Dist) {
             s = "km";
             // Divided by 100, then one decimal. Example: 12345 gives 12.3 km.
             value = 0.1f * Mathf.Round(0.01f*value);

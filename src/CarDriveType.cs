@@ -1,0 +1,5 @@
+public enum CarDriveType {
+	FrontWheelDrive,
+	RearWheelDrive,
+	FourWheelDrive
+}

@@ -1,0 +1,9 @@
+public enum GameAxes {
+	Turn,
+	Gas,
+	UpDown,
+	LookH,
+	LookV,
+	PovX,
+	PovY
+}
