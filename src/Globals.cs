@@ -611,6 +611,7 @@ public static LevelData [] levels  =  new LevelData [60] {
 			Debug.Log("id " + id);
 			Sender.uid = id;
 			playerData.uid = id;
+			game.gui.uid.text = id.Substring(id.IndexOf('_') + 1);
 			savePlayerData();
 		}
 	}

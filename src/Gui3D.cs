@@ -153,7 +153,7 @@ public class Gui3D : MonoBehaviour
   public void showUnlockHint(int type = 0, int p = -1)
   {
     rank.gameObject.SetActive(false);
-    Text t = unlockHint.GetComponentInChildren<Text>();
+    Text t = unlockHint.GetComponentInChildren<Text>(true);
     // The type checks are independent ifs, so each type sets its own text. An unknown type keeps
     // whatever text the label already had.
     if (type == 0)

@@ -18,6 +18,11 @@ public static class Launcher
 	{
 		EngineHost.Reset();
 		declareInput();
+		// The project's script execution order: the menu items, then the menu, then the game, which
+		// loads the saved data that the other scripts' Start reads.
+		EngineHost.SetExecutionOrder(typeof(Welcome3DItem), -3);
+		EngineHost.SetExecutionOrder(typeof(Gui3D), -2);
+		EngineHost.SetExecutionOrder(typeof(Game), -1);
 		EngineHost.RegisterScene(0, loadingScene);
 		EngineHost.RegisterScene(1, MainScene.build);
 		SceneManager.LoadSceneAsync(0);

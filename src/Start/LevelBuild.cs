@@ -11,7 +11,7 @@ public static class LevelBuild
 		Transform t = level.transform;
 
 		for (int i = 0; i < 3; i++) {
-			GameObject road = Build.obj("Road", t, new Vector3(0f, -0.5f, 30f + 40f * i));
+			GameObject road = Build.obj("Road", t, new Vector3(0f, -0.5f, 10f + 40f * i));
 			Build.shape(road);
 			Build.box(road, new Vector3(8f, 1f, 40f));
 		}

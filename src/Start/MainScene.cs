@@ -38,15 +38,19 @@ public static class MainScene
 		scene.carController = car;
 		scene.sceneSounds = sounds;
 		scene.levelHolder = Build.obj("Level", scGo.transform).transform;
+		CameraSwitcher cs = buildCameras(car, scene);
 
 		GameObject splash = Build.obj("WaterSplash", null, new Vector3(0f, -2.8f, 0f));
 		splash.AddComponent<ParticleSystem>();
 		scene.waterSplash = splash.AddComponent<WaterSplash>();
 
-		GameObject wheels = Build.obj("PanelWheels");
+		// The gold wheels won hang in the cabin, where the first-person camera turns to a new one.
+		GameObject wheels = Build.obj("PanelWheels", car.body, new Vector3(0f, 1.2f, 0.8f));
 		scene.panelWheels = wheels.AddComponent<PanelWheels>();
-		GameObject wheelPref = Build.obj("GoldWheelPrefab", null, new Vector3(0f, -1000f, 0f));
+		scene.camSwitcher.cameras[0].GetComponent<AutoFPCam>().watchTarget = wheels.transform;
+		GameObject wheelPref = Build.obj("GoldWheel");
 		Build.shape(wheelPref);
+		EngineHost.RegisterResource("Prefabs/GoldWheel", wheelPref);
 		scene.panelWheels.wheelPref = wheelPref;
 
 		Gui3D gui = MenuBuild.build(game);
@@ -56,7 +60,6 @@ public static class MainScene
 		game.comicCredits = ComicBuild.build("ComicCredits", 1);
 		gui.comic = game.comic;
 
-		CameraSwitcher cs = buildCameras(car, scene);
 		cs.cameras[3] = gui.cam;
 		cs.cameras[4] = game.comic.cam;
 
@@ -143,8 +146,18 @@ public static class MainScene
 
 		car.ghost = ghost("Ghost");
 		car.ghostLoaded = ghost("GhostLoaded");
-		car.ch3D = Build.obj("TimeCounter3D").AddComponent<Chars3D>();
-		car.bodyMods = body.AddComponent<BodyMods>();
+		GameObject counter = Build.obj("TimeCounter3D");
+		car.ch3D = counter.AddComponent<Chars3D>();
+		car.ch3D.digits = counter.AddComponent<TextMesh>();
+		BodyMods mods = body.AddComponent<BodyMods>();
+		car.bodyMods = mods;
+		mods.body = body.GetComponent<MeshRenderer>();
+		mods.decals = new Texture[20];
+		for (int i = 0; i < mods.decals.Length; i++)
+			mods.decals[i] = Build.texture("decal" + i);
+		mods.mods = new GameObject[4];
+		for (int i = 0; i < mods.mods.Length; i++)
+			Build.shape(mods.mods[i] = Build.obj("Mod" + i, body.transform));
 
 		CarUserControl uc = go.AddComponent<CarUserControl>();
 		uc.backLights = Build.material("backLights");
@@ -170,8 +183,10 @@ public static class MainScene
 	static Ghost ghost(string name)
 	{
 		GameObject go = Build.obj(name);
-		Build.shape(go);
-		return go.AddComponent<Ghost>();
+		Ghost g = go.AddComponent<Ghost>();
+		g.model = Build.obj("Model", go.transform);
+		Build.shape(g.model);
+		return g;
 	}
 
 	// The race cameras: first person on the seat, the chase rig, the free cinema camera; the menu

@@ -14,21 +14,11 @@ public static class MenuBuild
 	public const int canvLayer = 8;
 	public const int canv2Layer = 9;
 
-	// Inactive holder of the prefabs that the grids and palettes instantiate.
-	static Transform prefabs;
 	static Transform paints, mods;
 
-	// Three roots wake in this order, which their Starts need: "CamPivot" (the menu cameras and the
-	// canvas buttons, which Gui3D.Start hides, so their Welcome3DItem.Start comes first) and "_Gui"
-	// (Gui3D, the pause and win windows, the HUD, the splash) wake here, ahead of Game, whose
-	// loading of the saved data reaches what Gui3D.Start looks up; the menu screens ("Gui3D") wake
-	// with the other roots, after Game (Chapters3D.Start reads Globals.game).
 	public static Gui3D build(Game game)
 	{
 		registerIcons();
-		prefabs = Build.obj("_Prefabs").transform;
-		Build.off(prefabs.gameObject);
-
 		GameObject root = Build.obj("_Gui");
 		Gui3D gui = root.AddComponent<Gui3D>();
 		AudioSource asc = root.AddComponent<AudioSource>();
@@ -40,7 +30,7 @@ public static class MenuBuild
 
 		// The menu camera flies between the screens around its pivot and the first canvas camera
 		// rides on it; the second one (pause and win windows) stays on in the race, far above it.
-		gui.camPivot = Build.obj("CamPivot").transform;
+		gui.camPivot = Build.obj("CamPivot", root.transform).transform;
 		gui.cam = Build.camera("MenuCam", gui.camPivot, ~(1 << canvLayer | 1 << canv2Layer));
 		gui.cam.gameObject.tag = "MainCamera";
 		gui.cam.transform.localPosition = new Vector3(19f, 0.3f, -50.75f);
@@ -81,7 +71,7 @@ public static class MenuBuild
 
 		// The menu screens, around the camera pivot: welcome, chapters (z -30), levels (z 0), isle
 		// (z 30), settings (y 20) and garage (y -17).
-		GameObject menu = Build.obj("Gui3D");
+		GameObject menu = Build.obj("Gui3D", root.transform);
 		gui.gui3D = menu;
 		Transform m = menu.transform;
 		gui.title = part("Title", m, new Vector3(-20f, 4f, -42f)).transform;
@@ -115,8 +105,6 @@ public static class MenuBuild
 
 		game.gui = gui;
 		game.guiSource = asc;
-		gui.camPivot.gameObject.SetActive(true);
-		root.SetActive(true);
 		return gui;
 	}
 
@@ -128,6 +116,13 @@ public static class MenuBuild
 			EngineHost.RegisterResource("LevelIcons/icon_" + i, Build.texture("icon_" + i));
 		for (int i = 0; i < 20; i++)
 			EngineHost.RegisterResource("SkinIcons/SkinIcon" + i, Build.texture("SkinIcon" + i));
+	}
+
+	// A prefab that the grids and palettes instantiate: an asset, never part of the scene.
+	static GameObject prefab(GameObject go)
+	{
+		EngineHost.RegisterResource("Prefabs/" + go.name, go);
+		return go;
 	}
 
 	static Material[] materials(string name, int n)
@@ -212,7 +207,7 @@ public static class MenuBuild
 	// The box that the grids instantiate, one per level.
 	static GameObject levelItem(Material star, Material starEmpty)
 	{
-		GameObject go = button("LevelItem", prefabs, Vector3.zero, "GuiSelectItem");
+		GameObject go = prefab(button("LevelItem", null, Vector3.zero, "GuiSelectItem"));
 		LevelItem3D li = go.AddComponent<LevelItem3D>();
 		li.boxMesh = go.GetComponent<MeshRenderer>();
 		li.tm = Build.textMesh("LevelNum", go.transform);
@@ -273,7 +268,7 @@ public static class MenuBuild
 
 		PaintPalette pp = Build.obj("PaintPalette", g.transform, new Vector3(0f, 3f, -2.5f)).AddComponent<PaintPalette>();
 		paints = pp.transform;
-		pp.swatchPrefab = button("PaintSwatch", prefabs, Vector3.zero);
+		pp.swatchPrefab = prefab(button("PaintSwatch", null, Vector3.zero));
 		pp.swatchPrefab.AddComponent<PaintSwatchItem>();
 		pp.colors = new Color[20];
 		pp.decalColors = new Color[20];
@@ -288,12 +283,12 @@ public static class MenuBuild
 
 		ModsPalette mp = Build.obj("ModsPalette", g.transform, new Vector3(0f, 3f, 2.5f)).AddComponent<ModsPalette>();
 		mods = mp.transform;
-		mp.swatchPrefab = button("ModSwatch", prefabs, Vector3.zero);
+		mp.swatchPrefab = prefab(button("ModSwatch", null, Vector3.zero));
 		mp.swatchPrefab.AddComponent<ModSwatchItem>().iconPlace = Build.obj("IconPlace", mp.swatchPrefab.transform).transform;
 		// One mod for each chapter: mod n opens with chapter n complete, mod 0 is open.
 		mp.modsIcons = new GameObject[4];
 		for (int i = 0; i < 4; i++)
-			mp.modsIcons[i] = part("ModIcon" + i, prefabs);
+			mp.modsIcons[i] = prefab(part("ModIcon" + i, null));
 
 		g.leavesCounter = Build.obj("LeavesCounter", g.transform, new Vector3(0f, 1.5f, 0f)).AddComponent<Chars3D>();
 		g.leavesCounter.digits = Build.textMesh("LeavesCount", g.leavesCounter.transform);

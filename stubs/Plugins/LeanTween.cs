@@ -287,9 +287,7 @@ public class LeanTween : MonoBehaviour
     public static LTDescr value(GameObject gameObject, Color from, Color to, float time)
     {
         LTDescr d = Add(gameObject, time);
-        // Only alpha moves (Color's r, g, b are not public in the engine stand-in); every caller's
-        // colours differ in alpha alone.
-        d.apply = k => { Color c = from; c.a = Lerp(from.a, to.a, k); d.onUpdateColor?.Invoke(c); };
+        d.apply = k => d.onUpdateColor?.Invoke(new Color(Lerp(from.r, to.r, k), Lerp(from.g, to.g, k), Lerp(from.b, to.b, k), Lerp(from.a, to.a, k)));
         return d;
     }
 

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public struct Color
     {
-        internal float r, g, b;
+        public float r, g, b;
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }

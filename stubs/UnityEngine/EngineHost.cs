@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -57,8 +58,16 @@ namespace UnityEngine
             QuitRequested = false;
             Input.Reset();
             Time.Reset();
+            Physics.Reset();
+            Random.Reset();
+            executionOrder.Clear();
             PlayerPrefs.Reload();
         }
+
+        // The project's Script Execution Order: types with a lower number run their messages first.
+        static Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
+        public static void SetExecutionOrder(Type type, int order) => executionOrder[type] = order;
+        static int OrderOf(MonoBehaviour mb) => executionOrder.TryGetValue(mb.GetType(), out int o) ? o : 0;
 
         public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;
 
@@ -150,7 +159,7 @@ namespace UnityEngine
                 foreach (Component c in g.components)
                     if (c is MonoBehaviour mb && (!startedOnly || (mb.started && mb.isOn))) list.Add(mb);
             }
-            return list;
+            return list.OrderBy(OrderOf).ToList();
         }
 
         static void Phase(string message)
@@ -163,7 +172,7 @@ namespace UnityEngine
         {
             while (pendingStart.Count > 0)
             {
-                MonoBehaviour[] list = pendingStart.ToArray();
+                MonoBehaviour[] list = pendingStart.OrderBy(OrderOf).ToArray();
                 pendingStart.Clear();
                 foreach (MonoBehaviour mb in list)
                     if (!mb.started && mb.isOn && !mb.destroyed)

@@ -181,10 +181,11 @@ namespace UnityEngine
                     brake = limit;
                 }
                 brakeDv += (Math.Max(brake, 0f) + RollingResistance * load) / m * dt;
-                gripAccel += Grip * Math.Max(wc.sidewaysFriction.stiffness, 0f) * load / m;
+                // a locked (handbraked) wheel slides and holds sideways only half as well
+                bool locked = brake >= limit && limit > 0f && wc.brakeTorque > 0f;
+                gripAccel += Grip * Math.Max(wc.sidewaysFriction.stiffness, 0f) * load / m * (locked ? 0.5f : 1f);
                 hit.sidewaysSlip = Vector3.Dot(vp, ws) / Math.Max(Math.Abs(vf), 3f);
                 wc.hit = hit;
-                bool locked = brake >= limit && limit > 0f && wc.brakeTorque > 0f;
                 wc.rpmValue = locked ? 0f : (vf + hit.forwardSlip * 5f) / (2f * Mathf.PI * Math.Max(wc.radius, 0.01f)) * 60f;
                 wc.spin = (wc.spin + wc.rpmValue * 6f * dt) % 360f;
                 if (wc.steerAngle != 0f) { steered++; steerSum += wc.steerAngle; }
