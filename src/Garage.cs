@@ -121,7 +121,7 @@ public class Garage : MonoBehaviour {
 				} else {
 					Globals.playerCar.bodyMods.setDecal(ind);
 				}
-				confirmedColor = PaintSwatchItem.selItem.index;
+				if (PaintPalette.mode == 0) confirmedColor = ind; else confirmedDecal = ind;
 			}
 		} else if (currentBlock == 1) {
 			if (ModSwatchItem.selItem != null) {

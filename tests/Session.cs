@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -25,9 +27,7 @@ public class Session
 	// Starts the game (or starts it again, as the next launch, with the same saves).
 	public Session start(float seconds = 6f)
 	{
-		foreach (Type t in typeof(Game).Assembly.GetTypes())
-			if (!t.IsGenericTypeDefinition && t.TypeInitializer != null)
-				t.TypeInitializer.Invoke(null, null);
+		resetStatics();
 		Saver.dirPath = dir + "/";
 		Saver.userFilePath = dir + "/SlowUserData.sd";
 		Saver.ghostFilePath = dir + "/SlowGhostData.sd";
@@ -39,6 +39,36 @@ public class Session
 		Launcher.load();
 		EngineHost.Wait(seconds);
 		return this;
+	}
+
+	// The game keeps its state in statics: each launch gets them back as they were before the first.
+	static List<KeyValuePair<FieldInfo, object>> initial;
+
+	static void resetStatics()
+	{
+		if (initial == null) {
+			initial = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(Game).Assembly.GetTypes()) {
+				if (t.IsGenericTypeDefinition) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						initial.Add(new KeyValuePair<FieldInfo, object>(f, copy(f.GetValue(null))));
+			}
+		}
+		foreach (var kv in initial)
+			kv.Key.SetValue(null, copy(kv.Value));
+	}
+
+	static object copy(object v)
+	{
+		if (v == null || v is string || v is Delegate || v is UnityEngine.Object || v.GetType().IsValueType)
+			return v;
+		if (v is Array a)
+			return a.Clone();
+		if (v is System.Collections.ICollection)
+			return Activator.CreateInstance(v.GetType(), v);
+		return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
 	}
 
 	// Runs typed commands and returns what was printed meanwhile.
@@ -74,6 +104,12 @@ public class Session
 	public string drive(float seconds = 12f)
 	{
 		return run("hold UpArrow " + seconds, "wait 2");
+	}
+
+	// A field the game keeps from the tests (internal or private), read as it stands.
+	public static T peek<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 	}
 }
 

@@ -174,9 +174,13 @@ public static class MenuBuild
 		w.selected = Build.material("btnSelected");
 		w.locked = Build.material("btnLocked");
 		string[] names = { "PlayBtn", "SettingsBtn", "ExitBtn" };
+		string[] labels = { "play", "settings", "exit" };
 		w.btns = new Welcome3DItem[3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < 3; i++) {
 			w.btns[i] = button(names[i], w.transform, new Vector3(0f, 1f - i, 0f), "Button3D").AddComponent<Welcome3DItem>();
+			// The button's lettering, which the art would carry.
+			Build.textMesh(names[i] + "Label", w.btns[i].transform, labels[i]);
+		}
 		return w;
 	}
 
