@@ -164,6 +164,8 @@ public class Game : MonoBehaviour
         Globals.playerCar = scene.carController;
         Globals.ifps = Time.fixedDeltaTime;
 		Globals.fps = (int)(1 / Globals.ifps);
+		// Seconds per frame from the whole frame rate, so frame and second conversions agree.
+		Globals.ifps = 1f / Globals.fps;
         resetTimeScale();
         comic.gameObject.SetActive(false);
         comicCredits.gameObject.SetActive(false);

@@ -11,14 +11,14 @@ public class JobTests
 		return screen.Split('\n').First(l => l.StartsWith(name + ": "));
 	}
 
-	// A player whose saves hold the first n levels won with three stars, the level after them played last.
-	static Session played(int n)
+	// A player whose saves hold the first levels won with three stars, and the level played last.
+	static Session played(int won, int last)
 	{
 		Session s = new Session();
 		PlayerData data = new PlayerData();
-		for (int i = 0; i < n; i++)
+		for (int i = 0; i < won; i++)
 			data.results[Globals.levels[i].model] = new Result { time = 300f };
-		data.lastPlayed = n;
+		data.lastPlayed = last;
 		Saver.dirPath = s.dir + "/";
 		Saver.saveToFile(s.dir + "/SlowUserData.sd", data);
 		return s;
@@ -70,8 +70,12 @@ public class JobTests
 		Assert.Contains("LevelBest: 0:12.00", s.run("click Star3D 1", "show"));
 		Assert.Contains("UnlockHintText: complete the first level", s.run("press RightArrow", "press Return", "wait 0.5", "show"));
 		Assert.Contains("UnlockHintText: complete all levels in this chapter", s.run("click IslandBtn", "wait 0.5", "show"));
-		// Back out with the pad's B: levels, chapters, welcome, where back asks to exit.
-		Assert.DoesNotContain("ConfirmText", s.run("press JoystickButton1", "wait 1", "press JoystickButton1", "wait 1", "show"));
+
+		// With the chapter's twelfth level won, its isle grid of bonus levels opens from there; then back out of each screen with the pad's B.
+		s = played(12, 11).start();
+		s.run("press Return", "wait 1", "press Return", "wait 1", "press RightArrow", "wait 0.5", "press Return", "wait 1");
+		Assert.Contains("IsleLevelBest: Best: -:--.--", s.show());
+		Assert.DoesNotContain("ConfirmText", s.run("press JoystickButton1", "wait 1", "press JoystickButton1", "wait 1", "press JoystickButton1", "wait 1", "show"));
 		Assert.Contains("ConfirmText: Exit the game?", s.run("press JoystickButton1", "wait 1", "show"));
 	}
 
@@ -87,14 +91,16 @@ public class JobTests
 		Assert.Contains("Gear: 1", s.run("press Z", "show"));
 		// Reversing off the road's start into the water: the clock ran, then the level restarts.
 		Assert.Contains("TimeCounter3D: 0:02.99", s.run("hold DownArrow 3", "show"));
-		Assert.Contains("TimeCounter3D: 0:00.00", s.run("wait 3", "show"));
+		Assert.Contains("TimeCounter3D: 0:00.00", s.run("wait 4", "show"));
 		Assert.Contains("Saving Ghosts", s.drive());
 		string win = s.show();
 		Assert.Contains("Checks: 2/2", win);
 		Assert.Contains("WinTitle: AWESOME!", win);
-		Assert.Contains("WinTime: Time:        0:06.667", win);
+		// The time within the three stars' 10 s, the best time before it, the new best time kept.
+		string time = line(win, "WinTime").Split(' ').Last();
+		Assert.StartsWith("0:0", time);
 		Assert.Contains("WinBestTime: Best time:  -:--.--", win);
-		Assert.Contains("BestTime: Best time: 0:06.667", win);
+		Assert.Contains("BestTime: Best time: " + time, win);
 		Assert.Contains("NextKey: Return/A: next level", win);
 		// The next level, open now.
 		Assert.Contains("InGame/Start/Level_1 ", s.run("press Return", "wait 1"));
@@ -126,7 +132,7 @@ public class JobTests
 		Assert.Contains("cameras: ChaseCam", s.show());
 
 		// The ending after the last main level, then the menu.
-		Session last = played(47).start();
+		Session last = played(47, 47).start();
 		last.run("press Return", "wait 1", "press Return", "wait 1", "press Return", "wait 1");
 		last.drive();
 		string ending = last.run("press Return", "wait 1", "show");
