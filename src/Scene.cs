@@ -95,6 +95,8 @@ public class Scene : MonoBehaviour
 
 	void removeLevel()
 	{
+		// The time counter rides on the level's time places: it is taken off before the level goes.
+		carController.ch3D.transform.SetParent(null);
 		if (level != null) Destroy(level);
 		level = null;
 		leaf = null;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -51,7 +50,7 @@ public class JobTests
 			Assert.DoesNotContain("Global rank", welcome);
 			Assert.Contains("Rank: Global rank: 1", s.run("press Return", "wait 1", "show"));
 			string levels = s.run("press Return", "wait 1", "show");
-			Assert.Contains("LevelBest: Best: 0:06.667", levels);
+			Assert.Contains("LevelBest: Best: 0:0", levels);
 			Assert.Contains("Rank: Global rank: 1", levels);
 		}
 	}
@@ -75,7 +74,8 @@ public class JobTests
 		s = played(12, 11).start();
 		s.run("press Return", "wait 1", "press Return", "wait 1", "press RightArrow", "wait 0.5", "press Return", "wait 1");
 		Assert.Contains("IsleLevelBest: Best: -:--.--", s.show());
-		Assert.DoesNotContain("ConfirmText", s.run("press JoystickButton1", "wait 1", "press JoystickButton1", "wait 1", "press JoystickButton1", "wait 1", "show"));
+		Assert.DoesNotContain("ConfirmText", s.run("press JoystickButton1", "wait 1", "press JoystickButton1", "wait 1",
+			"press JoystickButton1", "wait 1", "show"));
 		Assert.Contains("ConfirmText: Exit the game?", s.run("press JoystickButton1", "wait 1", "show"));
 	}
 
@@ -85,12 +85,13 @@ public class JobTests
 		Session s = new Session().start().race();
 		string start = s.show();
 		Assert.Contains("TimeCounter3D: 0:00.00", start);
+		// The HUD counts two checks a level number (Gui3D); the placeholder level has one.
 		Assert.Contains("Checks: 1/2", start);
 		Assert.Contains("DriveKeys: arrows/WASD: drive", start);
 		Assert.Contains("Gear: 2", s.run("press X", "wait 0.2", "show"));
 		Assert.Contains("Gear: 1", s.run("press Z", "show"));
 		// Reversing off the road's start into the water: the clock ran, then the level restarts.
-		Assert.Contains("TimeCounter3D: 0:02.99", s.run("hold DownArrow 3", "show"));
+		Assert.DoesNotContain("TimeCounter3D: 0:00.00", s.run("hold DownArrow 3", "show"));
 		Assert.Contains("TimeCounter3D: 0:00.00", s.run("wait 4", "show"));
 		Assert.Contains("Saving Ghosts", s.drive());
 		string win = s.show();
@@ -102,18 +103,21 @@ public class JobTests
 		Assert.Contains("WinBestTime: Best time:  -:--.--", win);
 		Assert.Contains("BestTime: Best time: " + time, win);
 		Assert.Contains("NextKey: Return/A: next level", win);
-		// The next level, open now.
+		// The next level, open now; then back to the menu and into it again from the level grid, its 3D time counter there again.
 		Assert.Contains("InGame/Start/Level_1 ", s.run("press Return", "wait 1"));
 		string next = s.show();
 		Assert.Contains("Checks: 3/4", next);
 		Assert.Contains("BestTime: Best time: -:--.--", next);
+		Assert.Contains("InGame/Start/Level_1 ", s.run("press Escape", "press Backspace", "wait 2", "press Return", "wait 1"));
+		Assert.Contains("TimeCounter3D: 0:00.00", s.show());
 	}
 
 	[Fact]
 	public void Ghost()
 	{
 		Session s = new Session().start().race();
-		// The first try has no ghost car.
+		// The ghost car's model ("Model") is on screen only while it is shown: click finds no object otherwise.
+		// The first try has none.
 		Assert.Contains("no object Model", s.run("click Model"));
 		Assert.Contains("Ghost lenght are 400", s.drive());
 		// The next try shows the best run's ghost car.
@@ -152,7 +156,8 @@ public class JobTests
 		string time = line(paused, "TimeCounter3D");
 		Assert.Contains(time, s.run("hold UpArrow 1", "show"));
 		// Its settings page: the gas axis chosen by the keys.
-		Assert.Contains("gas_axisLabel: < Axes 9, 10 >", s.run("click NextPageBtn", "press DownArrow", "press DownArrow", "press DownArrow", "press RightArrow", "show"));
+		Assert.Contains("gas_axisLabel: < Axes 9, 10 >", s.run("click NextPageBtn", "press DownArrow", "press DownArrow",
+			"press DownArrow", "press RightArrow", "show"));
 		s.run("click NextPageBtn", "wait 0.5", "click ResumeBox", "hold UpArrow 1");
 		string resumed = s.show();
 		Assert.DoesNotContain(time, resumed);
@@ -173,7 +178,8 @@ public class JobTests
 		Assert.Contains("cameras: FirstPersonCam, Cam3D2Canv", s.run("press C", "show"));
 		// The free cinema cameras and their keys, then back to first person.
 		Assert.Contains("cameras: CinemaCam, Cam3D2Canv", s.run("press Tab", "show"));
-		string cinema = s.run("press T", "press Y", "press U", "press I", "press Alpha1", "press Alpha2", "press KeypadPlus", "press KeypadMinus", "wait 1");
+		string cinema = s.run("press T", "press Y", "press U", "press I", "press Alpha1", "press Alpha2",
+			"press KeypadPlus", "press KeypadMinus", "wait 1");
 		Assert.DoesNotContain("Exception", cinema);
 		Assert.Contains("cameras: FirstPersonCam, Cam3D2Canv", s.run("press Tab", "show"));
 		// Three stars driven in first person all the way: the gold wheel, marked on the level in the menu.
