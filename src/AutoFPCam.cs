@@ -27,7 +27,7 @@ public class AutoFPCam : MonoBehaviour {
 
 	void LateUpdate () {
 		keepRest();
-		if (watchThis && watchTarget != null) {
+		if (watchThis) {
 			Quaternion look = Quaternion.LookRotation(watchTarget.position - transform.position, Vector3.up);
 			transform.rotation = Quaternion.Lerp(transform.rotation, look, 3 * Time.deltaTime);
 			return;

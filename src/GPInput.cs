@@ -7,8 +7,8 @@ using UnityEngine;
 /// wizard has run, steering and gas from the axes it found.
 /// </summary>
 public static class GPInput {
-	// The chosen pad (Settings "device"). The pad axes are read from every pad, so it is only kept.
-	internal static int device;
+	// Settings "gas_axis": 0 axis 3, 1 axes 9 and 10, CUSTOM the wizard's. Settings "device" is not
+	// needed here: the pad axes are read from every pad.
 	internal static int gasAxis;
 
 	static string[] devices = new string[0];

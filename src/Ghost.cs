@@ -27,7 +27,7 @@ public class Ghost : MonoBehaviour {
 	}
 
 	public void reset() {
-		if (model != null) model.SetActive(filled);
+		model.SetActive(filled);
 		placeAt(0);
 	}
 

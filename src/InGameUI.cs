@@ -93,13 +93,8 @@ public class InGameUI : MonoBehaviour {
 	/// description.
 	/// </summary>
 	public void showHintTop(int v, string p) {
-		if (v == 1) {
-			hintTop.text = "bonus levels are open on the isle";
-		} else if (v == 3) {
-			hintTop.text = "achievement unlocked: " + p;
-		} else {
-			hintTop.text = p;
-		}
+		if (v == 1) hintTop.text = "bonus levels are open on the isle";
+		if (v == 3) hintTop.text = "achievement unlocked: " + p;
 		hintTop.gameObject.SetActive(true);
 	}
 

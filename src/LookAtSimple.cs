@@ -8,6 +8,6 @@ public class LookAtSimple : MonoBehaviour {
 	public Transform target;
 
 	void LateUpdate () {
-		if (target != null) transform.LookAt(target);
+		transform.LookAt(target);
 	}
 }

@@ -21,13 +21,11 @@ public class Scene : MonoBehaviour
 	internal bool resetButt;
 
 	GameObject level;
-	Transform start;
 	List<GameObject> checks = new List<GameObject>();
 	int checksLeft;
 	GameObject leaf;
 	Platform[] platforms = new Platform[0];
 	Stone[] stones = new Stone[0];
-	bool paused;
 
 	void Awake()
 	{
@@ -44,7 +42,7 @@ public class Scene : MonoBehaviour
 		level.transform.SetParent(levelHolder, false);
 		level.SetActive(true);
 
-		start = level.transform.Find("Start");
+		Transform start = level.transform.Find("Start");
 		List<Transform> timePlaces = new List<Transform>();
 		checks.Clear();
 		// Time places and checkpoints are taken in hierarchy order, which is their order along the road.
@@ -58,14 +56,16 @@ public class Scene : MonoBehaviour
 		foreach (Stone s in stones) s.init();
 
 		demoSwitcher.switchToGame();
-		carController.gameObject.SetActive(true);
 		carController.setStart(start);
 		carController.setTimePlaces(timePlaces);
+		// The win window marks a new best against the level's best before this visit.
+		Globals.game.gui.winBox.GetComponent<WinWindow3D>().setOldTime(Globals.getLevelTime());
 	}
 
 	public void restartLevel(bool firstLoad)
 	{
-		if (resetButt || paused) resume();
+		// A restart from a window or by key leaves no pause or blur behind.
+		resume();
 		resetButt = false;
 		riding = false;
 		Globals.addTry();
@@ -87,7 +87,7 @@ public class Scene : MonoBehaviour
 	public void endLevel(bool toMenu)
 	{
 		riding = false;
-		if (paused) resume();
+		resume();
 		carController.disable(false);
 		removeLevel();
 		if (toMenu) demoSwitcher.switchToDemo();
@@ -107,19 +107,17 @@ public class Scene : MonoBehaviour
 
 	public void pause()
 	{
-		paused = true;
 		Time.timeScale = 0;
 		carController.GetComponent<CarUserControl>().pause();
-		carController.disable(true);
+		carController.carAudio.mute();
 		camSwitcher.pauseBlur(true);
 	}
 
 	public void resume()
 	{
-		paused = false;
 		Globals.game.resetTimeScale();
 		carController.GetComponent<CarUserControl>().resume();
-		carController.enable(true);
+		carController.carAudio.unmute();
 		camSwitcher.pauseBlur(false);
 	}
 
@@ -128,7 +126,6 @@ public class Scene : MonoBehaviour
 	/// </summary>
 	public void disableScene(bool v)
 	{
-		riding = false;
 		carController.disable(v);
 	}
 

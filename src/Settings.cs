@@ -19,7 +19,6 @@ public static class Settings {
 		{ "analog", 0f },
 		{ "gamepad", 1f },
 		{ "ghost", 1f },
-		{ "device", 0f },
 		{ "gas_axis", 0f }
 	};
 
@@ -82,9 +81,6 @@ public static class Settings {
 					Globals.playerCar.setGhostDisplay(v > 0);
 				else
 					Globals.playerCar.viewGhost = v > 0;
-				break;
-			case "device":
-				GPInput.device = (int)v;
 				break;
 			case "gas_axis":
 				GPInput.gasAxis = (int)v;

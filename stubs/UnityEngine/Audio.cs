@@ -1,15 +1,7 @@
 // Stand-in for Unity's audio types (Unity engine, not available here): sources keep their state, nothing is heard.
 namespace UnityEngine
 {
-    public sealed class AudioClip : Object
-    {
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip c = new AudioClip();
-            c.name = name;
-            return c;
-        }
-    }
+    public sealed class AudioClip : Object { }
 
     public class AudioBehaviour : Behaviour { }
 

@@ -10,9 +10,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color blue => new Color(0f, 0f, 1f, 1f);
-        internal static Color white => new Color(1f, 1f, 1f, 1f);
-        internal static Color black => new Color(0f, 0f, 0f, 1f);
-        internal static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public override string ToString() =>
             string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);

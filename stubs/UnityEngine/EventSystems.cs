@@ -1,15 +1,13 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine, not available here): the UI base behaviour and the event system, which remembers the selection.
+// Stand-in for UnityEngine.EventSystems (Unity engine, not available here): the UI base behaviour and the event system.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour { }
 
     public class EventSystem : UIBehaviour
     {
-        GameObject selected;
-
         public static EventSystem current { get; set; }
 
-        public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
+        public void SetSelectedGameObject(GameObject selected) { }
 
         void OnEnable() { if (current == null) current = this; }
         void OnDisable() { if ((object)current == this) current = null; }

@@ -12,9 +12,8 @@ namespace UnityEngine.Events
         List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
 
-        // Listeners added or removed during the call take effect from the next Invoke.
+        // Listeners added during the call take effect from the next Invoke.
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray()) call();

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool keepOnLoad;   // DontDestroyOnLoad
         string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             _name = name;

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.JsonUtility (Unity engine, not available here): JSON over public fields, through System.Text.Json.
-using System;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -25,8 +24,6 @@ namespace UnityEngine
                     info.Properties.RemoveAt(i);
             }
         }
-
-        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
 
         public static T FromJson<T>(string json) =>
             string.IsNullOrWhiteSpace(json) ? default(T) : JsonSerializer.Deserialize<T>(json, options);

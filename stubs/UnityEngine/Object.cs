@@ -25,7 +25,6 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object exists) => !(exists is null) && !exists.destroyed;
 
         public override bool Equals(object other) => other == null ? destroyed : ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
@@ -39,7 +38,6 @@ namespace UnityEngine
             if (obj is null || obj.destroyed) return;
             EngineHost.pendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.timeD + t));
         }
-        public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
 
         // Kept when a scene loads, with the whole hierarchy of its root.
         public static void DontDestroyOnLoad(Object target)

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         bool playing;
 
-        public bool isPlaying => playing;
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
         public void Emit(int count) { }

@@ -498,8 +498,6 @@ namespace UnityEngine
                     if (c is Collider col && col.enabled)
                     {
                         hitInfo.collider = col;
-                        hitInfo.point = go.transform.position;
-                        hitInfo.distance = (hitInfo.point - ray.origin).magnitude;
                         return true;
                     }
                 }
@@ -514,7 +512,7 @@ namespace UnityEngine
                 if (RayBox(ray.origin, ray.direction, b, false, out float d) && d <= best)
                 {
                     best = d; found = true;
-                    hitInfo.collider = b.col; hitInfo.distance = d; hitInfo.point = ray.origin + ray.direction * d;
+                    hitInfo.collider = b.col;
                 }
             }
             return found;

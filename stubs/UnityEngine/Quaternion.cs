@@ -87,7 +87,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromAxes(r, u, f);
         }
-        internal static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         // From an orthonormal basis (the columns of the rotation matrix).
         internal static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f)

@@ -16,8 +16,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Collider collider;
-        internal Vector3 point;
-        internal float distance;
 
         public Transform transform => collider != null ? collider.transform : null;
     }

@@ -40,18 +40,13 @@ namespace UnityEngine
         }
 
         public Shader shader { get => _shader; set => _shader = value; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color v) ? v : default(Color);
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture v) ? v : null;
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
     }
 
     public class Texture : Object { }
@@ -85,12 +80,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        bool _enabled = true;
         bool _receiveShadows = true;
         Material[] mats = new Material[0];
         Material[] own = new Material[0];   // per slot: the copy this renderer made for itself, if any
 
-        public bool enabled { get => _enabled; set => _enabled = value; }
         public bool receiveShadows { get => _receiveShadows; set => _receiveShadows = value; }
 
         public Material sharedMaterial
@@ -114,15 +107,6 @@ namespace UnityEngine
         {
             get => (Material[])mats.Clone();
             set { mats = value == null ? new Material[0] : (Material[])value.Clone(); own = new Material[mats.Length]; }
-        }
-
-        public Material[] materials
-        {
-            get {
-                for (int i = 0; i < mats.Length; i++) Own(i);
-                return (Material[])mats.Clone();
-            }
-            set => sharedMaterials = value;
         }
 
         Material Own(int i)
@@ -154,5 +138,5 @@ namespace UnityEngine
     }
 
     [System.Flags]
-    public enum DepthTextureMode { None = 0, Depth = 1 }
+    public enum DepthTextureMode { Depth = 1 }
 }

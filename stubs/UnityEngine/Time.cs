@@ -8,9 +8,7 @@ namespace UnityEngine
         internal static int frames;
         internal static float scale = 1f, fixedDt = defaultFixedDeltaTime, dt = defaultFixedDeltaTime;
 
-        public static float time => (float)timeD;
         public static float deltaTime => dt;
-        public static float unscaledTime => (float)unscaledD;
         public static float realtimeSinceStartup => (float)unscaledD;
         public static float fixedDeltaTime { get => fixedDt; set => fixedDt = value; }
         public static int frameCount => frames;

@@ -68,16 +68,5 @@ namespace UnityEngine.UI
         public bool isOn { get => _isOn; set => _isOn = value; }
     }
 
-    public class Slider : Selectable
-    {
-        float _minValue, _maxValue = 1f, _value;
-
-        public float minValue { get => _minValue; set { _minValue = value; this.value = _value; } }
-        public float maxValue { get => _maxValue; set { _maxValue = value; this.value = _value; } }
-        public float value
-        {
-            get => _value;
-            set => _value = value < _minValue ? _minValue : value > _maxValue ? _maxValue : value;
-        }
-    }
+    public class Slider : Selectable { }
 }

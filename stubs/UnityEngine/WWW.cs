@@ -41,7 +41,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone => true;
         public string text => _text;
         public string error => _error;
     }
