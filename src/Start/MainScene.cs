@@ -56,6 +56,11 @@ public static class MainScene
 		Gui3D gui = MenuBuild.build(game);
 		game.gui = gui;
 		car.inGameUI = gui.inGameUI.GetComponent<InGameUI>();
+		GameObject gaugesGo = Build.obj("Gauges", gui.inGameUI.transform);
+		car.gauges = gaugesGo.AddComponent<Gauges>();
+		car.gauges.speed = Build.text("Speed", gaugesGo.transform);
+		car.gauges.gear = Build.text("Gear", gaugesGo.transform);
+		car.gauges.rpm = Build.obj("Rpm", gaugesGo.transform).AddComponent<RectTransform>();
 		game.comic = ComicBuild.build("Comic", 0);
 		game.comicCredits = ComicBuild.build("ComicCredits", 1);
 		gui.comic = game.comic;
@@ -138,11 +143,6 @@ public static class MainScene
 		car.tireAudio = tires.AddComponent<TireAudio>();
 		car.tireAudio.skid = Build.clip("skid");
 		car.tireAudio.sand = Build.clip("sand");
-		GameObject gaugesGo = Build.obj("Gauges", go.transform);
-		car.gauges = gaugesGo.AddComponent<Gauges>();
-		car.gauges.speed = Build.text("Speed", gaugesGo.transform);
-		car.gauges.gear = Build.text("Gear", gaugesGo.transform);
-		car.gauges.rpm = Build.obj("Rpm", gaugesGo.transform).AddComponent<RectTransform>();
 
 		car.ghost = ghost("Ghost");
 		car.ghostLoaded = ghost("GhostLoaded");
