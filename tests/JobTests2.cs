@@ -19,8 +19,6 @@ public class JobTests2
 		Assert.Contains("gas_axisLabel: < Custom >", s.show());
 		s.run("click Back", "wait 1");
 		Assert.Contains("gas_axisLabel: < Custom >", new Session(s.dir).start().show());
-		// The next launch has no pad; the game's statics outlive a session (Session.start can't rerun their initializers).
-		Gui3D.haveGamepad = false;
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 // The rules, branches and error paths that the jobs rest on, in the game's own classes written
@@ -163,6 +164,9 @@ public class RuleTests
 		// A slower run: past the end of the track the ghost waits at its last point.
 		Assert.DoesNotContain("Exception", s.run("hold DownArrow 2", "wait 8"));
 		Assert.Equal(track[track.Count - 1].getPosition(), ghost.transform.position);
+		// A pause and its end leave the ghost on the road.
+		s.run("press Escape", "wait 0.5", "press Escape", "wait 0.5");
+		Assert.True(ghost.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -276,6 +280,8 @@ public class RuleTests
 		Assert.Equal(3, Globals.lastRace.stars);
 		// The whole run in first person wins it.
 		s.run("press R", "wait 1");
+		// A restart by key from the win window takes its blur away.
+		Assert.False(Globals.game.scene.camSwitcher.cameras[0].GetComponent<BlurOptimized>().enabled);
 		Assert.StartsWith("cameras: FirstPersonCam", s.show());
 		s.drive();
 		Assert.True(Globals.lastRace.pit);
@@ -312,5 +318,31 @@ public class RuleTests
 		Assert.Equal("0:10.00", Globals.framesToTime(600));
 		Assert.Equal("1:05.00", Globals.framesToTime(3900));
 		Assert.Equal("-:--.--", Globals.framesToTime(-1));
+	}
+
+	[Fact]
+	public void TheWinWindowComparesWithTheBestBeforeTheVisit()
+	{
+		Session s = new Session().start().race();
+		s.drive();
+		// The same run at the next launch is no new best, and the saved best is shown.
+		Session again = new Session(s.dir).start().race();
+		again.drive();
+		string screen = again.show();
+		Assert.Matches(@"WinBestTime: Best time: +\d", screen);
+		Assert.DoesNotContain("NewBest", screen);
+	}
+
+	[Fact]
+	public void ADecalChosenWithTheKeysIsKeptAsTheDecal()
+	{
+		// The first level's three stars unlock decal 1; the garage's decals are chosen with the arrows.
+		Session s = new Session().start().race();
+		s.drive();
+		s.run("press Backspace", "wait 2", "press R", "wait 1", "click PaletteRight", "wait 0.5", "press RightArrow", "wait 0.5", "press Return", "wait 0.5");
+		Assert.Contains("SAVE GARAGE 0, 0", s.run("press Backspace", "wait 1"));
+		new Session(s.dir).start();
+		BodyMods mods = Globals.playerCar.bodyMods;
+		Assert.Same(mods.decals[1], mods.body.material.GetTexture("_MainTex"));
 	}
 }
