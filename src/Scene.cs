@@ -44,7 +44,6 @@ public class Scene : MonoBehaviour
 
 		Transform start = level.transform.Find("Start");
 		List<Transform> timePlaces = new List<Transform>();
-		checks.Clear();
 		// Time places and checkpoints are taken in hierarchy order, which is their order along the road.
 		foreach (Transform t in level.GetComponentsInChildren<Transform>(true)) {
 			if (t.name == "TimePlace") timePlaces.Add(t);

@@ -18,8 +18,8 @@ public class JobTests
 		for (int i = 0; i < won; i++)
 			data.results[Globals.levels[i].model] = new Result { time = 300f };
 		data.lastPlayed = last;
-		Saver.dirPath = s.dir + "/";
-		Saver.saveToFile(s.dir + "/SlowUserData.sd", data);
+		s.saves();
+		Saver.saveUserToFile(data);
 		return s;
 	}
 

@@ -28,9 +28,7 @@ public class Session
 	public Session start(float seconds = 6f)
 	{
 		resetStatics();
-		Saver.dirPath = dir + "/";
-		Saver.userFilePath = dir + "/SlowUserData.sd";
-		Saver.ghostFilePath = dir + "/SlowGhostData.sd";
+		saves();
 		PlayerPrefs.path = dir + "/playerprefs.txt";
 		EngineHost.Output = output;
 		// Without a leaderboard of the test's own, the requests go to a loopback port where nothing listens.
@@ -39,6 +37,14 @@ public class Session
 		Launcher.load();
 		EngineHost.Wait(seconds);
 		return this;
+	}
+
+	// Points the game's saves at the session's folder.
+	public void saves()
+	{
+		Saver.dirPath = dir + "/";
+		Saver.userFilePath = dir + "/SlowUserData.sd";
+		Saver.ghostFilePath = dir + "/SlowGhostData.sd";
 	}
 
 	// The game keeps its state in statics: each launch gets them back as they were before the first.

@@ -26,9 +26,9 @@ public static class ComicBuild
 		cc.type = type;
 		cc.cam = cam;
 		cc.ca = audio(name + "Audio");
-		cc.back = part("Back", t, new Vector3(0, 0, 1)).gameObject;
-		cc.darkFrame = part("DarkFrame", t, new Vector3(0, 0, -0.2f)).gameObject;
-		MeshRenderer front = part("Front", t, new Vector3(0, 0, -0.5f));
+		cc.back = Build.part("Back", t, new Vector3(0, 0, 1));
+		cc.darkFrame = Build.part("DarkFrame", t, new Vector3(0, 0, -0.2f));
+		MeshRenderer front = Build.part("Front", t, new Vector3(0, 0, -0.5f)).GetComponent<MeshRenderer>();
 		front.sharedMaterial.SetColor("_Color", new Color(1, 1, 1, 0));
 		cc.front = front.gameObject;
 		Build.off(cc.front);
@@ -59,18 +59,13 @@ public static class ComicBuild
 		return ca;
 	}
 
-	static MeshRenderer part(string name, Transform parent, Vector3 pos)
-	{
-		return Build.shape(Build.obj(name, parent, pos));
-	}
-
 	// A frame shown for time seconds (ComicContent's timer), its panel (front) sliding along dir.
 	static ComicFrame frame(Transform parent, int i, float time, ComicFrame.Axe dir, float from, float to)
 	{
 		GameObject go = Build.obj("Frame" + i, parent);
 		Build.off(go);
 		ComicFrame f = go.AddComponent<ComicFrame>();
-		f.front = part("Panel", go.transform, Vector3.zero).transform;
+		f.front = Build.part("Panel", go.transform).transform;
 		f.dir = dir;
 		f.from = from;
 		f.to = to;
@@ -81,7 +76,7 @@ public static class ComicBuild
 
 	static CFrame1Z zed(string name, Transform parent, Vector3 pos, float off)
 	{
-		CFrame1Z z = part(name, parent, pos).gameObject.AddComponent<CFrame1Z>();
+		CFrame1Z z = Build.part(name, parent, pos).AddComponent<CFrame1Z>();
 		z.off = off;
 		return z;
 	}
@@ -94,13 +89,13 @@ public static class ComicBuild
 		Transform p = f.front;
 		CFrame1 c = f.gameObject.AddComponent<CFrame1>();
 		c.ca = ca;
-		c.hero = part("Hero", p, new Vector3(0, -1.19f, -0.1f)).transform;
-		c.shadow = part("Shadow", p, new Vector3(0, -2.5f, -0.05f));
+		c.hero = Build.part("Hero", p, new Vector3(0, -1.19f, -0.1f)).transform;
+		c.shadow = Build.part("Shadow", p, new Vector3(0, -2.5f, -0.05f)).GetComponent<MeshRenderer>();
 		c.shadow.sharedMaterial.SetFloat("_Value", 1);
 		GameObject butt = Build.obj("Butterfly", p, new Vector3(4.2f, 5.2f, -0.2f));
 		c.cfButt = butt.AddComponent<CFrame1Butt>();
-		c.cfButt.lwing = part("LWing", butt.transform, new Vector3(-0.1f, 0, 0)).transform;
-		c.cfButt.rwing = part("RWing", butt.transform, new Vector3(0.1f, 0, 0)).transform;
+		c.cfButt.lwing = Build.part("LWing", butt.transform, new Vector3(-0.1f, 0, 0)).transform;
+		c.cfButt.rwing = Build.part("RWing", butt.transform, new Vector3(0.1f, 0, 0)).transform;
 		c.cz1 = zed("Z1", p, new Vector3(0.6f, -0.4f, -0.2f), 0);
 		c.cz2 = zed("Z2", p, new Vector3(0.9f, 0, -0.2f), 1.5f);
 		return f;
@@ -112,8 +107,8 @@ public static class ComicBuild
 		ComicFrame f = frame(parent, 2, 5, ComicFrame.Axe.X, -0.3f, 0.3f);
 		CFrame2 c = f.gameObject.AddComponent<CFrame2>();
 		c.ca = ca;
-		c.eyes = part("Eyes", f.front, new Vector3(0, 0.5f, -0.1f)).gameObject;
-		c.warn = part("Warn", f.front, new Vector3(1.5f, 1.5f, -0.1f)).gameObject;
+		c.eyes = Build.part("Eyes", f.front, new Vector3(0, 0.5f, -0.1f));
+		c.warn = Build.part("Warn", f.front, new Vector3(1.5f, 1.5f, -0.1f));
 		return f;
 	}
 
@@ -123,20 +118,20 @@ public static class ComicBuild
 		ComicFrame f = frame(parent, 3, 6, ComicFrame.Axe.Y, 0.2f, -0.2f);
 		CFrame3 c = f.gameObject.AddComponent<CFrame3>();
 		c.ca = ca;
-		c.head1 = part("Head1", f.front, new Vector3(0, 0, -0.1f)).gameObject;
-		c.head2 = part("Head2", f.front, new Vector3(0, 0, -0.11f)).gameObject;
-		c.mindCloud = part("MindCloud", f.front, new Vector3(1.5f, 1.5f, -0.2f)).gameObject;
+		c.head1 = Build.part("Head1", f.front, new Vector3(0, 0, -0.1f));
+		c.head2 = Build.part("Head2", f.front, new Vector3(0, 0, -0.11f));
+		c.mindCloud = Build.part("MindCloud", f.front, new Vector3(1.5f, 1.5f, -0.2f));
 		return f;
 	}
 
 	// Shown on white between frames 1 and 2: the sun and moon turn over 4 s.
 	static ClockDayNight clock(Transform parent)
 	{
-		MeshRenderer r = part("Clock", parent, new Vector3(0, 0, -1));
-		Build.off(r.gameObject);
-		ClockDayNight c = r.gameObject.AddComponent<ClockDayNight>();
-		c.sun = part("Sun", r.transform, new Vector3(1.8f, -1.46f, -0.1f)).transform;
-		c.moon = part("Moon", r.transform, new Vector3(-1.8f, -1.46f, -0.1f)).transform;
+		GameObject r = Build.part("Clock", parent, new Vector3(0, 0, -1));
+		Build.off(r);
+		ClockDayNight c = r.AddComponent<ClockDayNight>();
+		c.sun = Build.part("Sun", r.transform, new Vector3(1.8f, -1.46f, -0.1f)).transform;
+		c.moon = Build.part("Moon", r.transform, new Vector3(-1.8f, -1.46f, -0.1f)).transform;
 		c.cz1 = zed("ClockZ1", r.transform, new Vector3(0.6f, 0.6f, -0.1f), 0);
 		c.cz2 = zed("ClockZ2", r.transform, new Vector3(0.9f, 1, -0.1f), 1.5f);
 		return c;
@@ -150,11 +145,10 @@ public static class ComicBuild
 		Transform p = f.front;
 		CFrame5 c = f.gameObject.AddComponent<CFrame5>();
 		c.front = p;
-		c.tree = part("Tree", p, new Vector3(0, 0.3f, -0.1f)).transform;
-		MeshRenderer fog = part("Fog", p, new Vector3(0, -1, -0.2f));
-		fog.sharedMaterial.SetFloat("_Value", 1);
-		c.fog = fog.gameObject;
-		c.noize = part("Noize", p, new Vector3(0, 0, -0.3f));
+		c.tree = Build.part("Tree", p, new Vector3(0, 0.3f, -0.1f)).transform;
+		c.fog = Build.part("Fog", p, new Vector3(0, -1, -0.2f));
+		c.fog.GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_Value", 1);
+		c.noize = Build.part("Noize", p, new Vector3(0, 0, -0.3f)).GetComponent<MeshRenderer>();
 		c.ntexs = new Texture[] { Build.texture("noize0"), Build.texture("noize1"), Build.texture("noize2") };
 		c.title = Build.textMesh("Title", p, "Slowdrive");
 		c.title.transform.localPosition = new Vector3(0, 2, -0.4f);

@@ -48,8 +48,7 @@ public static class MainScene
 		GameObject wheels = Build.obj("PanelWheels", car.body, new Vector3(0f, 1.2f, 0.8f));
 		scene.panelWheels = wheels.AddComponent<PanelWheels>();
 		scene.camSwitcher.cameras[0].GetComponent<AutoFPCam>().watchTarget = wheels.transform;
-		GameObject wheelPref = Build.obj("GoldWheel");
-		Build.shape(wheelPref);
+		GameObject wheelPref = Build.part("GoldWheel", null);
 		EngineHost.RegisterResource("Prefabs/GoldWheel", wheelPref);
 		scene.panelWheels.wheelPref = wheelPref;
 
@@ -111,8 +110,7 @@ public static class MainScene
 		rb.mass = 1000f;
 		Build.box(go, new Vector3(1.8f, 0.8f, 4f)).center = new Vector3(0f, 0.5f, 0f);
 
-		GameObject body = Build.obj("Body", go.transform);
-		Build.shape(body);
+		GameObject body = Build.part("Body", go.transform);
 		GameObject wheelsGo = Build.obj("Wheels", go.transform);
 		WheelCollider[] colliders = new WheelCollider[4];
 		GameObject[] meshes = new GameObject[4];
@@ -122,8 +120,7 @@ public static class MainScene
 			colliders[i] = Build.obj("Wheel" + wheelNames[i], go.transform, p).AddComponent<WheelCollider>();
 			colliders[i].radius = 0.35f;
 			colliders[i].suspensionDistance = 0.2f;
-			meshes[i] = Build.obj("WheelMesh" + wheelNames[i], Build.obj("Hub" + wheelNames[i], wheelsGo.transform, p).transform);
-			Build.shape(meshes[i]);
+			meshes[i] = Build.part("WheelMesh" + wheelNames[i], Build.obj("Hub" + wheelNames[i], wheelsGo.transform, p).transform);
 			GameObject fx = Build.obj("TireFX" + wheelNames[i], go.transform, p);
 			Build.obj("Smoke", fx.transform).AddComponent<ParticleSystem>();
 			effects[i] = fx.AddComponent<TireEffects>();
@@ -157,7 +154,7 @@ public static class MainScene
 			mods.decals[i] = Build.texture("decal" + i);
 		mods.mods = new GameObject[4];
 		for (int i = 0; i < mods.mods.Length; i++)
-			Build.shape(mods.mods[i] = Build.obj("Mod" + i, body.transform));
+			mods.mods[i] = Build.part("Mod" + i, body.transform);
 
 		CarUserControl uc = go.AddComponent<CarUserControl>();
 		uc.backLights = Build.material("backLights");
@@ -184,8 +181,7 @@ public static class MainScene
 	{
 		GameObject go = Build.obj(name);
 		Ghost g = go.AddComponent<Ghost>();
-		g.model = Build.obj("Model", go.transform);
-		Build.shape(g.model);
+		g.model = Build.part("Model", go.transform);
 		return g;
 	}
 

@@ -74,7 +74,7 @@ public static class MenuBuild
 		GameObject menu = Build.obj("Gui3D", root.transform);
 		gui.gui3D = menu;
 		Transform m = menu.transform;
-		gui.title = part("Title", m, new Vector3(-20f, 4f, -42f)).transform;
+		gui.title = Build.part("Title", m, new Vector3(-20f, 4f, -42f)).transform;
 		gui.welcome = welcome(m);
 		Material star = Build.material("star"), starEmpty = Build.material("starEmpty");
 		GameObject item = levelItem(star, starEmpty);
@@ -84,8 +84,8 @@ public static class MenuBuild
 		gui.settingsMenu = settingsWindow("SettingsMenu", m, new Vector3(0f, 20f, -30f), gui.cam, out gui.inputWait);
 		gui.garage = garage(m);
 		// The stand that the demo car rests on at the welcome screen (its top at welcomeCarPos.y).
-		Build.box(part("WelcomeStand", m, new Vector3(-46.64f, 0.031f - 0.5f, -44.62f)), new Vector3(8f, 1f, 8f));
-		gui.fakeShads = part("FakeShads", m, new Vector3(-46.64f, 0f, -44.62f)).transform;
+		Build.box(Build.part("WelcomeStand", m, new Vector3(-46.64f, 0.031f - 0.5f, -44.62f)), new Vector3(8f, 1f, 8f));
+		gui.fakeShads = Build.part("FakeShads", m, new Vector3(-46.64f, 0f, -44.62f)).transform;
 
 		// The screen-space parts of the menu.
 		Transform ui = panel("MenuCanvas", m).transform;
@@ -131,14 +131,6 @@ public static class MenuBuild
 		for (int i = 0; i < n; i++)
 			res[i] = Build.material(name + i);
 		return res;
-	}
-
-	// A blank visible part.
-	static GameObject part(string name, Transform parent, Vector3 pos = new Vector3())
-	{
-		GameObject go = Build.obj(name, parent, pos);
-		Build.shape(go);
-		return go;
 	}
 
 	// A blank part that takes clicks.
@@ -197,11 +189,11 @@ public static class MenuBuild
 			c.ind = i;
 			c.boxMesh = go.GetComponent<MeshRenderer>();
 			c.starsText = Build.textMesh(n + "Stars", go.transform);
-			c.chapterLock = part("Lock", go.transform);
-			c.bar = part("Bar", go.transform).transform;
-			c.star = part("Star", go.transform);
+			c.chapterLock = Build.part("Lock", go.transform);
+			c.bar = Build.part("Bar", go.transform).transform;
+			c.star = Build.part("Star", go.transform);
 			c.unlockText = Build.textMesh(n + "Unlock", go.transform);
-			c.frame = part("Frame", go.transform);
+			c.frame = Build.part("Frame", go.transform);
 			Build.off(c.frame);
 			ch.chapters[i] = c;
 		}
@@ -218,9 +210,9 @@ public static class MenuBuild
 		li.tmShad = Build.textMesh("LevelNumShadow", go.transform);
 		li.stars = new MeshRenderer[3];
 		for (int i = 0; i < 3; i++)
-			li.stars[i] = part("StarMark" + (i + 1), go.transform, new Vector3(0f, -1.5f, i - 1f)).GetComponent<MeshRenderer>();
-		li.wheel = part("WheelMark", go.transform);
-		li.leaf = part("LeafMark", go.transform);
+			li.stars[i] = Build.part("StarMark" + (i + 1), go.transform, new Vector3(0f, -1.5f, i - 1f)).GetComponent<MeshRenderer>();
+		li.wheel = Build.part("WheelMark", go.transform);
+		li.leaf = Build.part("LeafMark", go.transform);
 		li.starMat = star;
 		li.starEmptyMat = starEmpty;
 		return go;
@@ -242,22 +234,22 @@ public static class MenuBuild
 		Build.off(g.arrowRight);
 		g.lines = new GameObject[mode == 0 ? 3 : 1];
 		for (int i = 0; i < g.lines.Length; i++)
-			g.lines[i] = part(p + "Line" + (i + 1), g.transform, new Vector3(0.3f, -4.5f * i - 2.25f, 0f));
+			g.lines[i] = Build.part(p + "Line" + (i + 1), g.transform, new Vector3(0.3f, -4.5f * i - 2.25f, 0f));
 
 		GameObject go = button(p + "LevelSelected", g.transform, Vector3.zero, "GuiSelectItem");
 		LevelItem3DSelected s = go.AddComponent<LevelItem3DSelected>();
 		s.boxMesh = go.GetComponent<MeshRenderer>();
 		s.icon = Build.material("icon");
-		part("Icon", go.transform).GetComponent<MeshRenderer>().sharedMaterial = s.icon;
+		Build.part("Icon", go.transform).GetComponent<MeshRenderer>().sharedMaterial = s.icon;
 		s.best = Build.textMesh(p + "LevelBest", go.transform);
-		s.levelLock = part("Lock", go.transform);
-		s.playBtn = part("Play", go.transform);
+		s.levelLock = Build.part("Lock", go.transform);
+		s.playBtn = Build.part("Play", go.transform);
 		s.wheel = button("Wheel", go.transform, new Vector3(0f, -1.5f, 0f));
 		s.starsPos = Build.obj("Stars", go.transform).transform;
 		s.stars = new MeshRenderer[3];
 		for (int i = 0; i < 3; i++)
 			s.stars[i] = button("Star3D " + (i + 1), s.starsPos, new Vector3(0f, -1.5f, i - 1f)).GetComponent<MeshRenderer>();
-		s.leaf = part("Leaf", go.transform);
+		s.leaf = Build.part("Leaf", go.transform);
 		s.starMat = star;
 		s.starEmptyMat = starEmpty;
 		g.li3DSel = s;
@@ -268,7 +260,7 @@ public static class MenuBuild
 	static Garage garage(Transform parent)
 	{
 		Garage g = Build.obj("Garage", parent, new Vector3(0f, -17f, -30f)).AddComponent<Garage>();
-		Build.box(part("GarageFloor", g.transform, new Vector3(0f, -0.5f, 0f)), new Vector3(10f, 1f, 10f));
+		Build.box(Build.part("GarageFloor", g.transform, new Vector3(0f, -0.5f, 0f)), new Vector3(10f, 1f, 10f));
 
 		PaintPalette pp = Build.obj("PaintPalette", g.transform, new Vector3(0f, 3f, -2.5f)).AddComponent<PaintPalette>();
 		paints = pp.transform;
@@ -280,7 +272,7 @@ public static class MenuBuild
 			pp.colors[i] = new Color((i % 5) / 4f, (i / 5) / 3f, 1f - i / 19f, 1f);
 			pp.decalColors[i] = new Color(1f - (i % 5) / 4f, 1f - (i / 5) / 3f, i / 19f, 1f);
 		}
-		pp.selectFrame = part("SelectFrame", g.transform).transform;
+		pp.selectFrame = Build.part("SelectFrame", g.transform).transform;
 		Build.off(pp.selectFrame.gameObject);
 		pp.leftArrow = button("PaletteLeft", pp.transform, new Vector3(0f, -0.6f, -1.4f));
 		pp.rightArrow = button("PaletteRight", pp.transform, new Vector3(0f, -0.6f, 1.4f));
@@ -292,7 +284,7 @@ public static class MenuBuild
 		// One mod for each chapter: mod n opens with chapter n complete, mod 0 is open.
 		mp.modsIcons = new GameObject[4];
 		for (int i = 0; i < 4; i++)
-			mp.modsIcons[i] = prefab(part("ModIcon" + i, null));
+			mp.modsIcons[i] = prefab(Build.part("ModIcon" + i, null));
 
 		g.leavesCounter = Build.obj("LeavesCounter", g.transform, new Vector3(0f, 1.5f, 0f)).AddComponent<Chars3D>();
 		g.leavesCounter.digits = Build.textMesh("LeavesCount", g.leavesCounter.transform);
@@ -306,7 +298,7 @@ public static class MenuBuild
 		GameObject go = Build.obj(name, parent, pos);
 		WindowSettings ws = go.AddComponent<WindowSettings>();
 		button("NextPageBtn", go.transform, new Vector3(0f, -3f, 2.5f));
-		GameObject wizardWindow = part("WizardWindow", go.transform, new Vector3(-0.5f, 0f, 0f));
+		GameObject wizardWindow = Build.part("WizardWindow", go.transform, new Vector3(-0.5f, 0f, 0f));
 		TextMesh title = Build.textMesh("WizardTitle", wizardWindow.transform);
 		TextMesh state = Build.textMesh("WizardState", wizardWindow.transform);
 		Build.off(wizardWindow);
@@ -323,7 +315,7 @@ public static class MenuBuild
 			SettingsPage page = Build.obj("Page" + (p + 1), go.transform).AddComponent<SettingsPage>();
 			ws.pages[p] = page;
 			page.transform.localRotation = Quaternion.Euler(0f, 180f * p, 0f);
-			page.selection = part("Selection", page.transform).transform;
+			page.selection = Build.part("Selection", page.transform).transform;
 			page.items = new SettingsItem[rows[p].Length];
 			for (int i = 0; i < rows[p].Length; i++) {
 				string[] r = rows[p][i].Split(' ');
@@ -337,18 +329,18 @@ public static class MenuBuild
 					bar.handler = button("Handle", bar.transform, Vector3.zero).transform;
 					bar.handlerScript = bar.handler.gameObject.AddComponent<PB3DHandle>();
 					bar.handlerScript.cam = cam;
-					bar.fill = part("Fill", bar.transform).transform;
+					bar.fill = Build.part("Fill", bar.transform).transform;
 				}
 				if (r[0] == "check") {
 					Checkboxy c = button(key + "Check", t, Vector3.zero).AddComponent<Checkboxy>();
 					c.propertyName = key;
-					c.mark = part("Mark", c.transform);
+					c.mark = Build.part("Mark", c.transform);
 				}
 				if (r[0] == "select") {
 					StrSelector sel = Build.obj(key + "Select", t).AddComponent<StrSelector>();
 					sel.propertyName = key;
 					Build.textMesh(key + "Label", sel.transform);
-					sel.highlight = part("Highlight", sel.transform).GetComponent<MeshRenderer>();
+					sel.highlight = Build.part("Highlight", sel.transform).GetComponent<MeshRenderer>();
 					button("Left", sel.transform, new Vector3(0f, 0f, -1f)).AddComponent<SelectorArrow>();
 					button("Right", sel.transform, new Vector3(0f, 0f, 1f)).AddComponent<SelectorArrow>();
 				}
@@ -371,7 +363,7 @@ public static class MenuBuild
 		WindowSettings ws = go.AddComponent<WindowSettings>();
 		Build.textMesh("ConfirmText", go.transform, "Exit the game?");
 		SettingsPage page = Build.obj("ConfirmPage", go.transform).AddComponent<SettingsPage>();
-		page.selection = part("Selection", page.transform).transform;
+		page.selection = Build.part("Selection", page.transform).transform;
 		string[] names = { "Yes", "No" };
 		page.items = new SettingsItem[2];
 		for (int i = 0; i < 2; i++) {
@@ -392,10 +384,10 @@ public static class MenuBuild
 		w.stars = new MeshRenderer[4];
 		w.starsPS = new ParticleSystem[4];
 		for (int i = 0; i < 4; i++) {
-			w.stars[i] = part("WinStar" + (i + 1), go.transform, new Vector3(0f, 1.5f, i - 1.5f)).GetComponent<MeshRenderer>();
+			w.stars[i] = Build.part("WinStar" + (i + 1), go.transform, new Vector3(0f, 1.5f, i - 1.5f)).GetComponent<MeshRenderer>();
 			w.starsPS[i] = w.stars[i].gameObject.AddComponent<ParticleSystem>();
 		}
-		w.wheel = part("WinWheel", go.transform);
+		w.wheel = Build.part("WinWheel", go.transform);
 		w.starMat = Build.material("star");
 		w.starEmptyMat = Build.material("starEmpty");
 		w.winSound = Build.clip("win");

@@ -203,8 +203,7 @@ public class LeanTween : MonoBehaviour
         d.apply = k =>
         {
             Vector3 p = t.localPosition;
-            float v = Lerp(from, to, k);
-            if (axis == 0) p.x = v; else if (axis == 1) p.y = v; else p.z = v;
+            p[axis] = Lerp(from, to, k);
             t.localPosition = p;
         };
         return d;
@@ -268,7 +267,7 @@ public class LeanTween : MonoBehaviour
         d.apply = k =>
         {
             Vector3 s = t.localScale;
-            if (axis == 0) s.x = Lerp(from, to, k); else s.z = Lerp(from, to, k);
+            s[axis] = Lerp(from, to, k);
             t.localScale = s;
         };
         return d;

@@ -164,11 +164,7 @@ public class iTween : MonoBehaviour
             case EaseType.easeOutSine: return MathF.Sin(k * MathF.PI / 2);
             case EaseType.easeInOutSine: return -(MathF.Cos(MathF.PI * k) - 1) / 2;
             case EaseType.easeInExpo: return k <= 0 ? 0 : MathF.Pow(2, 10 * (k - 1));
-            case EaseType.easeOutElastic:
-                if (k <= 0) return 0;
-                if (k >= 1) return 1;
-                const float p = 0.3f;
-                return MathF.Pow(2, -10 * k) * MathF.Sin((k - p / 4) * (2 * MathF.PI) / p) + 1;
+            case EaseType.easeOutElastic: return LeanTween.Ease(LeanTweenType.easeOutElastic, k);
             default: return k >= 1 ? 1 : 1 - MathF.Pow(2, -10 * k); // easeOutExpo
         }
     }
