@@ -11,6 +11,8 @@ public class CFrame2 : MonoBehaviour {
     public void startAnim()
     {
         Globals.game.music.playAmbient(0);
+        blinks = 0;
+        wblinks = 0;
         // The eyes stay hidden for 2 s before waking.
         Invoke("wakeUp", 2);
         eyes.SetActive(false); 

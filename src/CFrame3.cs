@@ -57,7 +57,7 @@ public class CFrame3 : MonoBehaviour
         mindCloud.SetActive(false);
         head2.SetActive(true);
         // Crossfade over 0.75 s: head1 goes from 1 to 0 while head2 goes from 0 to 1.
-        LeanTween.value(this.gameObject, onUpdateTweenSwap, 0, 1, 0.75f);
+        LeanTween.value(this.gameObject, onUpdateTweenSwap, 0, 1, 0.75f).setOnComplete(onCompleteTweenSwap);
     }
 
     private void onUpdateTweenSwap(float v)

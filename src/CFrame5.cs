@@ -47,6 +47,9 @@ public class CFrame5 : MonoBehaviour
             init();
         // Cancels an earlier run's tween chain on this object so a restart does not overlap it.
         LeanTween.cancel(gameObject);
+        // The tree's and the fog's rises run on their own objects.
+        LeanTween.cancel(tree.gameObject);
+        LeanTween.cancel(fog);
         // Restores the fog and tree start state, since shared materials and positions keep the
         // last run's values.
         fogmat.SetFloat("_Value", 1);              
@@ -55,7 +58,7 @@ public class CFrame5 : MonoBehaviour
         shake = true;
         // Timeline: 3 s wait, fog clears over 3 s, 1 s pause, then title, credit and thanks fade
         // in for 2 s each.
-        LeanTween.delayedCall(3, gogo);  
+        LeanTween.delayedCall(gameObject, 3, gogo);  
         Color c = new Color(1, 1, 1, 0);
         title.color = c;
         gameby.color = c;

@@ -68,6 +68,8 @@ public class CarAudio : MonoBehaviour
 	public void on()
 	{
 		unmute();
+		// The engine loop stays silent under the start clip, until finOn.
+		engineSource.mute = true;
 		ev(1);
 		effectsSource.PlayOneShot(engineStart);
 		Invoke("finOn",1);

@@ -640,8 +640,11 @@ public class CarSimpleController : MonoBehaviour
         // Zeroing marks the point as used, so a second fall before a new point goes to the
         // delegate.
         restorePosition.Scale(Vector3.zero);
-        // Holds the car for 10 steps, as after reset.
+        // Holds the car for 10 steps, as after reset. The next fall schedules its own reset, and
+        // the camera follows the car again.
         resetTime = 10;
+        isFloating = false;
+        Globals.game.scene.autoCam.resume();
     }
 
     protected void floating()
@@ -769,6 +772,11 @@ public class CarSimpleController : MonoBehaviour
         for (int i = 0; i < 4; i++){
             if (m_CarDriveType == CarDriveType.FourWheelDrive){
                 if (i == 0 || i == 1){
+                    m_WheelColliders[i].motorTorque = torque;
+                }
+            }
+            else if (m_CarDriveType == CarDriveType.RearWheelDrive){
+                if (i == 2 || i == 3){
                     m_WheelColliders[i].motorTorque = torque;
                 }
             }

@@ -103,7 +103,7 @@ public class CarUserControl : MonoBehaviour
         touchRight = v;
         touchTurn = v || touchLeft;
         if (touchTurn){
-            turnKey = 1f;
+            turnKey = v ? 1f : -1f;
         }
         else {
             turnKey = 0;
@@ -116,7 +116,7 @@ public class CarUserControl : MonoBehaviour
         touchTurn = v || touchRight;
         if (touchTurn)
         {
-            turnKey = -1f;
+            turnKey = v ? -1f : 1f;
         }
         else{
             turnKey = 0;
@@ -129,7 +129,7 @@ public class CarUserControl : MonoBehaviour
         touchAcc = v || touchBrake;
         if (touchAcc)
         {
-            accKey = 1f;
+            accKey = v ? 1f : -1f;
         }
         else
         {
@@ -143,7 +143,7 @@ public class CarUserControl : MonoBehaviour
         touchAcc = v || touchGas;
         if (touchAcc)
         {
-            accKey = -1f;
+            accKey = v ? -1f : 1f;
         }
         else
         {
@@ -169,8 +169,9 @@ public class CarUserControl : MonoBehaviour
 
         prevPress = Input.GetMouseButton(0) || Input.touchCount > 0;
 
-        turnKey = Input.GetAxis("HorizontalKey");
-        accKey = Input.GetAxisRaw("VerticalKey");
+        // While a touch button is held, its key value stands; the keyboard gives it otherwise.
+        if (!touchTurn) turnKey = Input.GetAxis("HorizontalKey");
+        if (!touchAcc) accKey = Input.GetAxisRaw("VerticalKey");
 
 
         if (turnKey != 0)

@@ -287,7 +287,7 @@ public static LevelData [] levels  =  new LevelData [60] {
 	},
 	new LevelData {
 		model  =  "Mist5",
-		times  =  new string [3] { "0:16.00", "0:14.00", "0:04.00" },
+		times  =  new string [3] { "0:16.00", "0:14.00", "0:13.00" },
 		ind  =  6,
 		chapter  =  4
 	},

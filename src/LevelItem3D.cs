@@ -68,6 +68,8 @@ public class LevelItem3D : MonoBehaviour {
 	public void stopChanging()
 	{
 		LeanTween.cancel (gameObject);
+		// Past the label swap, then unrotated.
+		onUpdateChangeTween (360);
 		onUpdateChangeTween (0);
 	}
 

@@ -144,7 +144,7 @@ public class LevelsGrid3D : MonoBehaviour {
 				int ind = j * nx + i;
 				// Labels continue across pages. In mode 0, page 1 shows 13 to 24.
 				items [ind].GetComponent<LevelItem3D> ().changeInd (page * ny * nx + ind + 1);
-                if (ind == selInd)
+                if (ind == selInd - 1)
                 {
                     foundSel = true;
                 }
@@ -153,7 +153,7 @@ public class LevelsGrid3D : MonoBehaviour {
 		ppage = page;
         if (foundSel)
         {
-            select(items[selInd]);
+            select(items[selInd - 1]);
         }
 	}
 

@@ -58,7 +58,7 @@ public class ModSwatchItem : MonoBehaviour {
 			mat.SetColor("_Color", lockedColor);
 		} else 
 		{
-			mat.SetColor("_Color", normalColor);
+			mat.SetColor("_Color", isSelected ? selectedColor : normalColor);
 		}
 	}
 

@@ -51,6 +51,7 @@ public class PB3D : MonoBehaviour {
 
 	public void updateValue() {
 		value = Settings.getValue(propertyName);
+		prevValue = value;
 		moveHandleToValue();
 	}
 

@@ -42,7 +42,7 @@ public class PrefsSaver : MonoBehaviour{
 			if(!PlayerPrefs.HasKey(ld.model+"_time")) continue;
 			
 			Result res = new Result();
-			res.time = PlayerPrefs.GetInt(ld.model+"_time",-1);
+			res.time = PlayerPrefs.GetFloat(ld.model+"_time",-1);
 			res.pit = PlayerPrefs.GetInt(ld.model+"_pit",0)==1;
 			pdata.results.Add(ld.model, res);
 		}

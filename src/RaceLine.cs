@@ -11,7 +11,7 @@ public class RaceLine : MonoBehaviour {
 
 	public void setData(List<TrackPoint> newData) {
 		if(newData == null) {
-			data.Clear();
+			data = new List<TrackPoint>();
 		} else {
 			// The caller's list is stored, not copied.
 			data = newData;

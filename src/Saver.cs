@@ -42,12 +42,12 @@ public  class Saver {
             if (!Directory.Exists(dirPath))
                 Directory.CreateDirectory(dirPath);
 			
-			Stream stream = File.Open(file, FileMode.Create);
-            BinaryFormatter bformatter = new BinaryFormatter();
-			bformatter.Binder = new VersionDeserializationBinder();
-			
-			bformatter.Serialize(stream, data );
-            stream.Close();
+			using (Stream stream = File.Open(file, FileMode.Create)) {
+				BinaryFormatter bformatter = new BinaryFormatter();
+				bformatter.Binder = new VersionDeserializationBinder();
+
+				bformatter.Serialize(stream, data );
+			}
         }catch(Exception e){
 			Debug.Log(e);
 		}
@@ -61,12 +61,12 @@ public  class Saver {
         }
         object data = null;
         try {
-            Stream stream = File.Open(file, FileMode.Open);
-            BinaryFormatter bformatter = new BinaryFormatter();
-			bformatter.Binder = new VersionDeserializationBinder();
-			
-            data = bformatter.Deserialize(stream);
-            stream.Close();
+            using (Stream stream = File.Open(file, FileMode.Open)) {
+                BinaryFormatter bformatter = new BinaryFormatter();
+                bformatter.Binder = new VersionDeserializationBinder();
+
+                data = bformatter.Deserialize(stream);
+            }
         }catch(Exception e){ 
 			Debug.Log(e);
 		}
@@ -97,16 +97,36 @@ public  class Saver {
 
 public sealed class VersionDeserializationBinder : SerializationBinder 
 { 
+    // What the save files hold: the player's data and the ghosts, with the types inside them.
+    static readonly HashSet<System.Type> savedTypes = getSavedTypes();
+
+    static HashSet<System.Type> getSavedTypes()
+    {
+        HashSet<System.Type> types = new HashSet<System.Type> { typeof(PlayerData), typeof(Result), System.Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[System.String]") };
+        foreach (System.Type value in new System.Type[] { typeof(Result), typeof(float), typeof(bool), typeof(int), typeof(float[]) })
+        {
+            types.Add(typeof(Dictionary<,>).MakeGenericType(typeof(string), value));
+            types.Add(typeof(KeyValuePair<,>).MakeGenericType(typeof(string), value));
+        }
+        return types;
+    }
+
     public override System.Type BindToType( string assemblyName, string typeName )
     { 
         if ( !string.IsNullOrEmpty( assemblyName ) && !string.IsNullOrEmpty( typeName ) ) 
         { 
             System.Type typeToDeserialize = null; 
+            string savedAssemblyName = assemblyName;
   
             assemblyName = Assembly.GetExecutingAssembly().FullName; 
   
-            // The following line of code returns the type. 
-            typeToDeserialize = System.Type.GetType( string.Format( "{0}, {1}", typeName, assemblyName ) ); 
+            // The following line of code returns the type: the game's own from this assembly, the
+            // rest from the assembly the file names.
+            typeToDeserialize = System.Type.GetType( string.Format( "{0}, {1}", typeName, assemblyName ) )
+                ?? System.Type.GetType( string.Format( "{0}, {1}", typeName, savedAssemblyName ) ); 
+            // Any other type is refused, so a save file replaced from outside makes nothing else.
+            if ( !savedTypes.Contains( typeToDeserialize ) )
+                throw new SerializationException( "Not a type of the save files: " + typeName );
   
             return typeToDeserialize; 
         } 

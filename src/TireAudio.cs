@@ -46,6 +46,8 @@ public class TireAudio : MonoBehaviour {
 		}else{
 			if(psanding){
 				stop();
+				// The shared source is silent now, so a skid still going starts its clip again.
+				pskidding = false;
 			}
 		}
 		psanding = sanding;

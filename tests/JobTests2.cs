@@ -9,7 +9,11 @@ public class JobTests2
 	{
 		// The pad is plugged in before the game starts, as a player has it plugged when launching.
 		Session s = new Session().start(0);
-		s.run("pad Gamepad", "wait 6", "click SettingsBtn", "wait 1", "click NextPageBtn", "wait 1");
+		s.run("pad Gamepad", "wait 6", "click SettingsBtn", "wait 1");
+		// The sound turned down with the arrows, from 0.8 to 0.1.
+		for (int i = 0; i < 7; i++)
+			s.run("press LeftArrow");
+		s.run("click NextPageBtn", "wait 1");
 		Assert.Contains("deviceLabel: < Gamepad >", s.show());
 		s.run("click PadWizard", "wait 1");
 		Assert.Contains("WizardTitle: Accelerate", s.show());
@@ -18,7 +22,13 @@ public class JobTests2
 			"axis 1 1", "wait 0.2", "axis 1 0", "wait 1");
 		Assert.Contains("gas_axisLabel: < Custom >", s.show());
 		s.run("click Back", "wait 1");
-		Assert.Contains("gas_axisLabel: < Custom >", new Session(s.dir).start().show());
+		Session again = new Session(s.dir).start();
+		Assert.Contains("gas_axisLabel: < Custom >", again.show());
+		Assert.Equal(0.1f, global::Settings.getValue("sound"));
+		// From there the first press turns it off.
+		again.run("click SettingsBtn", "wait 1", "press LeftArrow", "click Back", "wait 1");
+		new Session(s.dir).start();
+		Assert.Equal(0f, global::Settings.getValue("sound"));
 	}
 
 	[Fact]
@@ -108,5 +118,11 @@ public class JobTests2
 			Assert.Contains("Chapter1Stars: 3/45", again.show());
 			Assert.Contains("InGame/Start/Level_1 ", again.run("press Return", "wait 2"));
 		}
+		// A user file that holds something else than the player's data starts a new player.
+		Session other = new Session();
+		other.saves();
+		Saver.saveToFile(Saver.userFilePath, new System.Collections.Generic.List<string> { "SlowUserData" });
+		Assert.Contains("Not a type of the save files", other.start().fresh());
+		Assert.Contains("Chapter1Stars: 0/45", other.run("press Return", "wait 1", "show"));
 	}
 }

@@ -107,6 +107,19 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void TouchButtonsDriveTheCarWhileHeld()
+	{
+		// The on-screen buttons' events, as a touch screen sends them: gas and right held.
+		Session s = new Session().start().race();
+		CarUserControl control = Globals.playerCar.GetComponent<CarUserControl>();
+		control.touchButtonGas(true);
+		control.touchButtonRight(true);
+		s.run("wait 1.5");
+		Assert.True(Globals.playerCar.transform.position.z > 3f);
+		Assert.True(Globals.playerCar.transform.position.x > 0.5f);
+	}
+
+	[Fact]
 	public void PadWizardFindsTheAxesPressedAndTheyAreKept()
 	{
 		Session s = withPad();
@@ -240,6 +253,15 @@ public class RuleTests
 		Assert.Equal(tries + 1, Globals.getTries());
 		Assert.True(Globals.playerCar.transform.position.magnitude < 1f);
 		Assert.Contains("TimeCounter3D: 0:00.00", s.show());
+		// After a minute of the race, each fall puts the car back on the road, the camera following it.
+		s.run("hold DownArrow 0.2", "wait 62");
+		for (int fall = 0; fall < 2; fall++) {
+			s.run("hold UpArrow 1", "hold LeftArrow 1.5", "wait 3.5");
+			Vector3 car = Globals.playerCar.transform.position;
+			Assert.True(car.y > 0f);
+			Assert.True((Globals.game.scene.autoCam.transform.position - car).magnitude < 1f);
+		}
+		Assert.Equal(tries + 1, Globals.getTries());
 	}
 
 	[Fact]
@@ -290,6 +312,17 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void TheLevelGridsPageKeepsTheSelectedBox()
+	{
+		// The first chapter's grid with its second box selected, then the next page.
+		Session s = new Session().start();
+		s.run("press Return", "wait 1", "press Return", "wait 1", "press RightArrow", "wait 1");
+		Globals.game.gui.levelsGrid.pageRight();
+		s.run("wait 1");
+		Assert.Equal(1, Globals.cLevel);
+	}
+
+	[Fact]
 	public void StarsAreRatedByTheLevelsTimes()
 	{
 		// Level 1 ("LevelFirst"): 1, 2 and 3 stars within 12, 11 and 10 seconds (720, 660, 600 frames).
@@ -306,6 +339,9 @@ public class RuleTests
 		Assert.Equal(0, Globals.getLevelStars(0, 721));
 		// A level without a result has none.
 		Assert.Equal(0, Globals.getLevelStars(1, 10));
+		// Each level's three stars lie within its two stars' time, not far beyond reach.
+		foreach (LevelData ld in Globals.levels)
+			Assert.True(Globals.timeToFrames(ld.times[2]) > Globals.timeToFrames(ld.times[1]) * 0.75f, ld.model);
 	}
 
 	[Fact]
