@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-// The rules, branches and error paths that the jobs rest on, in the game's own classes written
-// lately (Settings, GPInput, Ghost, Top, Sender, Scene) and the first-commit rules they touch.
+// The rules, branches and error paths that the jobs rest on, in Settings, GPInput, Ghost, Top,
+// Sender and Scene and in the rules of the game they touch.
 // Each runs a started game and reaches the scene's real objects.
 public class RuleTests
 {

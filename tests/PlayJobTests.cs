@@ -1,8 +1,9 @@
 using System.Linq;
 using Xunit;
 
-// One test a job of the game (jobs 1 to 7), each run from the start with typed commands, as a player runs it.
-public class JobTests
+// One test a job of the game (the start, menus, races, the ghost, comics, pause and cameras), each run
+// from the start with typed commands, as a player runs it.
+public partial class JobTests
 {
 	// The line of the screen that shows the named text.
 	static string line(string screen, string name)

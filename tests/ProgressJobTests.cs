@@ -1,8 +1,9 @@
 using System;
 using Xunit;
 
-// One test a job of the game (jobs 8 to 13), each run from the start with typed commands, as a player runs it.
-public class JobTests2
+// One test a job of the game (settings, the garage, achievements and stats, the leaderboard, exit and
+// saved progress), each run from the start with typed commands, as a player runs it.
+public partial class JobTests
 {
 	[Fact]
 	public void Settings()
