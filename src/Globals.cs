@@ -732,7 +732,7 @@ public static LevelData [] levels  =  new LevelData [60] {
 		}
 
 		if(levels[cLevel].chapter == 4) {
-			if(currentLevel.ind == 12 && lastRace.stars > 0) {
+			if(currentLevel.ind == levelsInChapter && lastRace.stars > 0) {
 				completeAchievement("finish_game");
 			}
 		}
@@ -753,8 +753,7 @@ public static LevelData [] levels  =  new LevelData [60] {
 	{
 		Debug.Log("res: " + res);
 		// The level was stored at send time because this callback receives no level name.
-		string level = requestingLevel;
-		Sender.getTop(level, onGetTop);
+		Sender.getTop(requestingLevel, onGetTop);
 	}
 	static private void onGetTop(string res, bool error)
 	{
@@ -820,7 +819,7 @@ public static LevelData [] levels  =  new LevelData [60] {
 	{
 		// ind is a 1-based chapter. ind*12-1 is its last main level, e.g. chapter 2 gives index
 		// 23. For ind 0 the result is -1, which getLevelStars reads as the current level.
-		return getLevelStars(ind*12-1) > 0;
+		return getLevelStars(ind*levelsInChapter-1) > 0;
 	}
 
 	public static float getLevelTime(string level = "")
@@ -847,11 +846,11 @@ public static LevelData [] levels  =  new LevelData [60] {
 		}
 	}
 	/// <summary>
-	/// Uses the stored time and pit unless oldTime is given, in which case oldTime and oldpit are
+	/// Uses the stored time and pit unless runTime is given, in which case runTime and runPit are
 	/// rated instead. Returns 0-3, or 4 for 3 stars with pit, and 0 when the level has no result
 	/// entry.
 	/// </summary>
-	public static int getLevelStars(int ind  =  -1, float oldTime  =  -1, bool oldpit  =  false) {
+	public static int getLevelStars(int ind  =  -1, float runTime  =  -1, bool runPit  =  false) {
 		if(ind == -1) ind = cLevel;
 		if(levels.Length <= ind) {
 			return 0;
@@ -862,8 +861,8 @@ public static LevelData [] levels  =  new LevelData [60] {
 		}
 
 		float[] levelt = new float[3];
-		bool pit = oldpit;
-		float time = oldTime;
+		bool pit = runPit;
+		float time = runTime;
 		if(time == -1) {
 			time  =  results [levels [ind].model].time;
 			pit  =  results [levels [ind].model].pit;
@@ -918,8 +917,8 @@ public static LevelData [] levels  =  new LevelData [60] {
 
 		// p is the last of those gated levels before this block of four. Example: index 13 gives p
 		// = 11.
-		int el = Mathf.FloorToInt(ind / 4f);
-		int p = el * 4 - 1;
+		int block = Mathf.FloorToInt(ind / 4f);
+		int p = block * 4 - 1;
 		// In the first block only index 0 is free; the rest need stars on index 0.
 		if(p < 0) {
 			if(ind == 0) {
@@ -1115,10 +1114,10 @@ public static LevelData [] levels  =  new LevelData [60] {
 
 		int n  =  time.IndexOf(":");
 		int m  =  time.IndexOf(".");
-		int su  =  int.Parse(time.Substring(0, n));
-		int deci  =  int.Parse(time.Substring(n + 1, m - n - 1));
-		int sot  =  int.Parse(time.Substring(m + 1));
-		return Mathf.FloorToInt((su * 60 + deci + sot / 100f) * Globals.fps);
+		int minutes  =  int.Parse(time.Substring(0, n));
+		int seconds  =  int.Parse(time.Substring(n + 1, m - n - 1));
+		int hundredths  =  int.Parse(time.Substring(m + 1));
+		return Mathf.FloorToInt((minutes * 60 + seconds + hundredths / 100f) * Globals.fps);
 	}
 
 	public static float ftimeToFrames(string time)
@@ -1129,16 +1128,16 @@ public static LevelData [] levels  =  new LevelData [60] {
 
 		int n  =  time.IndexOf(":");
 		int m  =  time.IndexOf(".");
-		int su  =  int.Parse(time.Substring(0, n));
-		int deci  =  int.Parse(time.Substring(n + 1, m - n - 1));
-		string rawsot = time.Substring(m + 1);
-		int sot  =  int.Parse(rawsot);
+		int minutes  =  int.Parse(time.Substring(0, n));
+		int seconds  =  int.Parse(time.Substring(n + 1, m - n - 1));
+		string fractionText = time.Substring(m + 1);
+		int fraction  =  int.Parse(fractionText);
 
 		// Scales the fraction by its own length, so "0:9.5" and "0:9.50" both give 9.5 s, i.e. 570
 		// frames. No ':' or '.' makes Substring or Parse throw.
-		float pow10 = Mathf.Pow(10, rawsot.Length);
+		float pow10 = Mathf.Pow(10, fractionText.Length);
 
-		return (su * 60 + deci + sot / pow10) * Globals.fps;
+		return (minutes * 60 + seconds + fraction / pow10) * Globals.fps;
 	}
 
 	/// <summary>
@@ -1151,18 +1150,16 @@ public static LevelData [] levels  =  new LevelData [60] {
 			return "-:--.--";
 		}
 		float time = frames * Globals.ifps;
-		string sot;
-		float sotbuf  =  Mathf.Floor(100f * time) % 100;
-		sot  =  sotbuf.ToString("F0");
-		if(sot.Length == 1) {
-			sot  =  "0" + sot;
+		string hundredths  =  (Mathf.Floor(100f * time) % 100).ToString("F0");
+		if(hundredths.Length == 1) {
+			hundredths  =  "0" + hundredths;
 		}
-		string deci = ((int)(time % 60)).ToString();
-		if(deci.Length == 1) {
-			deci  =  "0" + deci;
+		string seconds = ((int)(time % 60)).ToString();
+		if(seconds.Length == 1) {
+			seconds  =  "0" + seconds;
 		}
-		int su  =  Mathf.FloorToInt(time / 60);
-		return su + ":" + deci + "." + sot;
+		int minutes  =  Mathf.FloorToInt(time / 60);
+		return minutes + ":" + seconds + "." + hundredths;
 	}
 
 	/// <summary>
@@ -1175,22 +1172,20 @@ public static LevelData [] levels  =  new LevelData [60] {
 		}
 		float time = frames * Globals.ifps;
 		time  =  Mathf.Round(time * 1000f) / 1000f;
-		string tamm;
-		int tammbuf = Mathf.FloorToInt(1000f * time) % 1000;
-		tamm  =  tammbuf.ToString();
-		if(tamm.Length == 1) {
-			tamm  =  "00" + tamm;
+		string thousandths = (Mathf.FloorToInt(1000f * time) % 1000).ToString();
+		if(thousandths.Length == 1) {
+			thousandths  =  "00" + thousandths;
 		}
-		if(tamm.Length == 2)
+		if(thousandths.Length == 2)
 		{
-			tamm  =  "0" + tamm;
+			thousandths  =  "0" + thousandths;
 		}
-		string deci = Mathf.FloorToInt(time % 60).ToString();
-		if(deci.Length == 1) {
-			deci  =  "0" + deci;
+		string seconds = Mathf.FloorToInt(time % 60).ToString();
+		if(seconds.Length == 1) {
+			seconds  =  "0" + seconds;
 		}
-		int su = Mathf.FloorToInt(time / 60);
-		return su + ":" + deci + "." + tamm;
+		int minutes = Mathf.FloorToInt(time / 60);
+		return minutes + ":" + seconds + "." + thousandths;
 	}
 
 	/// <summary>

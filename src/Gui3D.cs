@@ -91,7 +91,7 @@ public class Gui3D : MonoBehaviour
       cam.fieldOfView = 60f;
     // Hides the arrows and the garage and isle buttons before anything else runs, so they only
     // appear after a camera tween completes.
-    onCompleteAppTween();
+    hideArrowsAndButtons();
 
     windowSettings = settingsMenu.GetComponent<WindowSettings>();
     windowSettingsInG = pauseMenu.GetComponent<WindowSettings>();
@@ -370,8 +370,7 @@ public class Gui3D : MonoBehaviour
       {
         // The win window only advances when the next level is available. Otherwise the press does
         // nothing there.
-        bool levelOn = Globals.getLevelAvailability(Globals.cLevel + 1);
-        if (levelOn)
+        if (Globals.getLevelAvailability(Globals.cLevel + 1))
         {
           Globals.game.nextLevel();
           hideWin();
@@ -1179,10 +1178,10 @@ public class Gui3D : MonoBehaviour
     // Cancels every tween on this object, including a running camera or appear tween, before
     // hiding the arrows and buttons.
     LeanTween.cancel(gameObject);
-    onCompleteAppTween();
+    hideArrowsAndButtons();
   }
 
-  void onCompleteAppTween()
+  void hideArrowsAndButtons()
   {
     for (int j = 0; j < arrows.Length; j++)
       arrows[j].gameObject.SetActive(false);
@@ -1212,7 +1211,7 @@ public class Gui3D : MonoBehaviour
       arrows[2].gameObject.SetActive(true);
     if (currentScreen == 2)
     {
-      int starsSum = Globals.getLevelStars((Globals.chapter + 1) * 12 - 1, -1f, false);
+      int starsSum = Globals.getLevelStars((Globals.chapter + 1) * Globals.levelsInChapter - 1, -1f, false);
       if (starsSum > 0 || true) {
         isleBtn.SetActive(true);
         isleBtn.GetComponent<Welcome3DItem>().deselect();

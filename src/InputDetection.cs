@@ -67,12 +67,12 @@ public class InputDetection : MonoBehaviour {
 			return;
 		}
 
-		int tt = GPInput.GetInputMode(step == 2);
-		if (tt != 0) 
+		int axis = GPInput.GetInputMode(step == 2);
+		if (axis != 0) 
 		{
 			wizardState.text = "OK!";
 			between = true;
-			results[step] = tt;
+			results[step] = axis;
 			resultsF[step] = GPInput.GetInputMode(true);
 
 			if (step == 2)

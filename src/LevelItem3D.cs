@@ -90,8 +90,7 @@ public class LevelItem3D : MonoBehaviour {
 			boxMesh.material = Gui3DColors.getCurrentChapterMaterial ();
 		} else {
 			showStars();
-			bool available = Globals.getLevelAvailability (trueInd);
-			if (available) {
+			if (Globals.getLevelAvailability (trueInd)) {
 				boxMesh.material = Gui3DColors.getCurrentChapterMaterial ();
 			} else {
 				boxMesh.material = Gui3DColors.getCurrentChapterDisabledMaterial ();

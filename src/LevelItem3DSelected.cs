@@ -108,8 +108,7 @@ public class LevelItem3DSelected : MonoBehaviour {
         }
 		// Every texture except NoIcon must have a number after its first five characters, or
 		// int.Parse throws. Numbers at or beyond icons.Length are ignored.
-		Texture[] ts = Resources.LoadAll<Texture>("LevelIcons");
-		foreach (Texture t in ts) {
+		foreach (Texture t in Resources.LoadAll<Texture>("LevelIcons")) {
 			if (t.name == "NoIcon")
             {
 				noicon = t;

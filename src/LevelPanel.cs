@@ -133,15 +133,14 @@ public class LevelPanel : MonoBehaviour {
         updateData();        
         disableCup();
 
-        Sprite[] s = Resources.LoadAll<Sprite> ("LevelIcons");
-        foreach (Sprite s1 in s) {
-            if (s1.name == "NoIcon") {
-                noicon = s1;
+        foreach (Sprite sprite in Resources.LoadAll<Sprite> ("LevelIcons")) {
+            if (sprite.name == "NoIcon") {
+                noicon = sprite;
             } else {
                 // Any other name must hold the level index from its sixth character on. Example:
                 // "xxxxx12" gives 12. A non-numeric tail throws FormatException; 25 or more throws
                 // IndexOutOfRangeException.
-                icons[int.Parse(s1.name.Substring(5))] = s1;
+                icons[int.Parse(sprite.name.Substring(5))] = sprite;
             }
         }
     }

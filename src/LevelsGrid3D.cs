@@ -49,18 +49,19 @@ public class LevelsGrid3D : MonoBehaviour {
             ny = 1;
         }
 
-		// Centring offsets. In mode 0, x = 3 * 4.5 = 13.5, so rx = 6.75, and y = 9, so fy = 4.5.
+		// Centring offsets. In mode 0, x = 3 * 4.5 = 13.5, so halfWidth = 6.75, and y = 9, so
+		// halfHeight = 4.5.
 		float x = (nx-1) * gap;
 		float y = (ny-1) * gap;
-		float rx = 0.5f * x;
-		float fy = 0.5f * y;
+		float halfWidth = 0.5f * x;
+		float halfHeight = 0.5f * y;
 
 		for (int j=0;j<ny;j++)
 		{
 			for (int i=0;i<nx;i++)
 			{
 				int ind = j * nx + i;
-				GameObject go = (GameObject)Instantiate(levelItem);
+				GameObject go = Instantiate(levelItem);
 				go.transform.SetParent(transform);
                 go.transform.localPosition = new Vector3(0, -j * gap, i*gap);
                 go.GetComponent<LevelItem3D>().SlowInit(ind+1, i, j);
@@ -69,18 +70,18 @@ public class LevelsGrid3D : MonoBehaviour {
 			}
 		}
 
-		pos = new Vector3(0, fy, transform.localPosition.z);
+		pos = new Vector3(0, halfHeight, transform.localPosition.z);
 
 		if (mode == 0) {
 			// Only mode 0 shifts the grid along z to centre its columns.
-			pos.z-=rx;
+			pos.z-=halfWidth;
 		}
 
 		transform.localPosition = pos;
 
 		// Arrows sit 4 units beyond the outer columns.
-		arrowLeft.transform.localPosition = new Vector3 (0, 0, -rx-4f);
-		arrowRight.transform.localPosition = new Vector3 (0, 0, rx+4f);
+		arrowLeft.transform.localPosition = new Vector3 (0, 0, -halfWidth-4f);
+		arrowRight.transform.localPosition = new Vector3 (0, 0, halfWidth+4f);
 
 		li3DSel.SlowInit ();
 
@@ -206,7 +207,7 @@ public class LevelsGrid3D : MonoBehaviour {
     {
         // Mode 0 uses chapter * 12 + ind, so chapter 2, box 5 gives 29. Mode 1, chapter 1, box 2
         // gives 53, or 29 with dv.
-        int i = Globals.chapter * 12 + ind;
+        int i = Globals.chapter * Globals.levelsInChapter + ind;
         if (mode == 1)
         {
             i = 48 + Globals.chapter * 3 + ind;
@@ -268,8 +269,7 @@ public class LevelsGrid3D : MonoBehaviour {
         {
 			// The isle button unlocks once the chapter's twelfth level (chapter * 12 + 11) has any
 			// star.
-			int s = Globals.getLevelStars (Globals.chapter*12+11);
-			if (s > 0) {
+			if (Globals.getLevelStars (Globals.chapter*Globals.levelsInChapter+11) > 0) {
 				isleBtn.unlockIt();
 			} else {
 				isleBtn.lockIt();
@@ -277,22 +277,22 @@ public class LevelsGrid3D : MonoBehaviour {
 		}
 	}
 
-	void camTweenTo(float vx, float t = 0.4f)
+	void camTweenTo(float yaw, float t = 0.4f)
 	{
 		// Stops all iTweens on this object, including arrow flips and Jiggle.
 		iTween.Stop (gameObject);
-		float q = camRot.eulerAngles.y;
+		float startYaw = camRot.eulerAngles.y;
 		// eulerAngles is 0 to 360. Mapping to -180..180 makes 350 to 0 tween through -10 rather
 		// than back around.
-		if (q > 180) {
-			q -= 360;
+		if (startYaw > 180) {
+			startYaw -= 360;
 		}
-		iTween.ValueTo(gameObject, iTween.Hash("from", q,  "to", vx,"onupdate", "onUpdateXTween","oncomplete", "onCompleteTween", "easeType", "easeInOutSine", "time", t, "ignoretimescale", true));
+		iTween.ValueTo(gameObject, iTween.Hash("from", startYaw,  "to", yaw,"onupdate", "onUpdateXTween","oncomplete", "onCompleteTween", "easeType", "easeInOutSine", "time", t, "ignoretimescale", true));
 	}
 
-	void onUpdateXTween(float vx)
+	void onUpdateXTween(float yaw)
 	{
-		camRot.eulerAngles = new Vector3 (0, vx, 0);
+		camRot.eulerAngles = new Vector3 (0, yaw, 0);
 		camPivot.localRotation = camRot;
 	}
 
@@ -346,7 +346,7 @@ public class LevelsGrid3D : MonoBehaviour {
 	
 
 	/// <summary>
-	/// dir 0 is right, 1 up, 2 left and 3 down. q is 0-based. Only the whole grid is
+	/// dir 0 is right, 1 up, 2 left and 3 down. target is 0-based. Only the whole grid is
 	/// bounds-checked, so left and right moves wrap to the adjacent row.
 	/// </summary>
 	public void navigate(int dir)
@@ -366,12 +366,12 @@ public class LevelsGrid3D : MonoBehaviour {
             return;
 		}
 
-		int q = selInd-1;
+		int target = selInd-1;
 		if (dir == 0) {
-			q += 1;
+			target += 1;
 			// Moving right past a 4-column row goes to the isle button, or stays put if it is
 			// locked.
-			if (isleBtn != null && q%4 == 0) {
+			if (isleBtn != null && target%4 == 0) {
 				if (!isleBtn.isLocked)
                 {
 					isleBtn.select();
@@ -382,18 +382,18 @@ public class LevelsGrid3D : MonoBehaviour {
 			}
 		}
 		if (dir == 1) {
-			q -= nx;
+			target -= nx;
 		}
 		if (dir == 2) {
-			q -= 1;
+			target -= 1;
 		}
 		if (dir == 3) {
-			q += nx;
+			target += nx;
 		}
-		if (q < 0 || q >= nx * ny) {
-			q = selInd-1;
+		if (target < 0 || target >= nx * ny) {
+			target = selInd-1;
 		}
-		selectInd (q);
+		selectInd (target);
 	}
 	
 	public void selectInd(int ind = -1)

@@ -34,7 +34,7 @@ public class ModSwatchItem : MonoBehaviour {
 
 	internal void assignMod(GameObject modIcon, int ind)
 	{
-		GameObject go = (GameObject)Instantiate (modIcon);
+		GameObject go = Instantiate (modIcon);
 		go.transform.SetParent (iconPlace, false);
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = new Vector3 (1, 1, 1);

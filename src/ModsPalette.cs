@@ -22,7 +22,7 @@ public class ModsPalette : MonoBehaviour {
 		n = modsIcons.Length;
 		for (int i=0;i<n;i++)
 		{
-			GameObject g = (GameObject)Instantiate (swatchPrefab);
+			GameObject g = Instantiate (swatchPrefab);
 			g.transform.SetParent (transform);
 			// Centred on z. For n = 4 and gap 0.5, the swatches sit at -0.75, -0.25, 0.25 and
 			// 0.75.
