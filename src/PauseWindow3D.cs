@@ -4,13 +4,12 @@ public class PauseWindow3D : MonoBehaviour {
 
 	public GameObject[] btns;
 
-	float origZ;
+	float origY;
 
 	float[] btnsOrigZ = new float[3];
 
 	void Awake () {
-		// origZ actually stores local y, the axis the window drops along.
-		origZ = transform.localPosition.y;
+		origY = transform.localPosition.y;
 		// btns must hold at least three buttons.
 		for (int i=0;i<3;i++) btnsOrigZ[i] = btns[i].transform.localPosition.z;
 	}
@@ -26,7 +25,7 @@ public class PauseWindow3D : MonoBehaviour {
 
 		LeanTween.cancel(gameObject);
 		// The window starts 6 units above its rest y and drops back.
-		transform.localPosition = new Vector3(transform.localPosition.x, origZ + 6, transform.localPosition.z);
-		LeanTween.moveLocalY(gameObject, origZ, 1.0f).setEase(LeanTweenType.easeOutElastic).setUseEstimatedTime(true);
+		transform.localPosition = new Vector3(transform.localPosition.x, origY + 6, transform.localPosition.z);
+		LeanTween.moveLocalY(gameObject, origY, 1.0f).setEase(LeanTweenType.easeOutElastic).setUseEstimatedTime(true);
 	}
 }

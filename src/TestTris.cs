@@ -108,7 +108,7 @@ public class TestTris : MonoBehaviour {
 		int N = 6*n*n;
 		
 		int i,j;
-		int fff;
+		int cellStart;
 		
 		Vector3[] verts = new Vector3[N];
 		Vector3[] normals = new Vector3[N];
@@ -119,13 +119,13 @@ public class TestTris : MonoBehaviour {
 			for(j=0; j<n; j++) {
 				
 				// Start slot of the cell. i=2, j=1 gives (1*10+2)*6 = 72.
-				fff = (j*(n)+i)*6;
+				cellStart = (j*(n)+i)*6;
 				
 				Vector3[] v = {allVerts[i,j], allVerts[i+1,j], allVerts[i,j+1], allVerts[i+1,j+1]};
-				Quady q = new Quady(v, fff);
-				q.vertices.CopyTo(verts, fff);
-				q.normals.CopyTo(normals, fff);
-				q.indexes.CopyTo(indexes, fff);
+				Quady q = new Quady(v, cellStart);
+				q.vertices.CopyTo(verts, cellStart);
+				q.normals.CopyTo(normals, cellStart);
+				q.indexes.CopyTo(indexes, cellStart);
 			}
 		}
 		

@@ -4,9 +4,8 @@ public class TestTrisCamera : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		Camera c = GetComponent<Camera>();
 		// Makes the camera render a depth texture that shaders can sample.
-		c.depthTextureMode = DepthTextureMode.Depth;
+		GetComponent<Camera>().depthTextureMode = DepthTextureMode.Depth;
 		Debug.Log("SET DEP");
 	}
 	

@@ -27,7 +27,7 @@ public class TurnCam : MonoBehaviour {
 	float pmy;
 	
 	bool flyingAround;
-	const float vel = 0.2f;
+	const float degPerPixel = 0.2f;
 
 	
 
@@ -88,7 +88,6 @@ public class TurnCam : MonoBehaviour {
 
 		if(Globals.freeCams && cam.activeSelf) {
 
-			// This local speed shadows the 0.2 constant, which only the mouse uses.
 			float vel = 0.08f;
 		
 			Vector3 dv = new Vector3();
@@ -137,7 +136,7 @@ public class TurnCam : MonoBehaviour {
 			}
 			// 0.2 degrees per pixel: 50 px right gives 10 degrees of yaw. This is skipped while
 			// paused.
-			autocam.addOffsets(vel*(Input.mousePosition.x - pmx), -0.2f*(Input.mousePosition.y - pmy), true, false);
+			autocam.addOffsets(degPerPixel*(Input.mousePosition.x - pmx), -degPerPixel*(Input.mousePosition.y - pmy), true, false);
 			pmx = Input.mousePosition.x;
 			pmy = Input.mousePosition.y;
 		}

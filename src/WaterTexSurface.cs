@@ -14,9 +14,9 @@ public class WaterTexSurface : MonoBehaviour {
 
 	public float waveSpeed=0.03f;
 
-	Vector2 pos = new Vector2();
+	Vector2 texOffset = new Vector2();
 
-	float s = 4/100f;
+	float offsetPerUnit = 4/100f;
 
 	// Update is called once per frame
 	void FixedUpdate () {
@@ -24,9 +24,9 @@ public class WaterTexSurface : MonoBehaviour {
 		if(Camera.main == null) return;
 		
 		// The offset moves against the camera at 0.04 per unit: x=100 gives -4.
-		pos.x = -s * Camera.main.transform.position.x;
-		pos.y = -s * Camera.main.transform.position.z;
-		mat.SetTextureOffset("_MainTex", pos);
+		texOffset.x = -offsetPerUnit * Camera.main.transform.position.x;
+		texOffset.y = -offsetPerUnit * Camera.main.transform.position.z;
+		mat.SetTextureOffset("_MainTex", texOffset);
 		phase += waveSpeed;
 		// Phase wraps to 0 just past 2π.
 		if(phase > 2*3.14f) phase = 0;

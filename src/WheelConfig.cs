@@ -11,9 +11,7 @@ public class WheelConfig : MonoBehaviour {
 	/// stay as they are.
 	/// </summary>
 	public void updateConfig() {
-		WheelCollider[] wcs;
-		wcs = gameObject.GetComponentsInChildren<WheelCollider>();
-		foreach(WheelCollider wc in wcs) {
+		foreach(WheelCollider wc in gameObject.GetComponentsInChildren<WheelCollider>()) {
 			// need to do this, because it structure fricitonCurve and assigning only stiffness doesn't work
 			WheelFrictionCurve ff = wc.forwardFriction;
 			WheelFrictionCurve ss = wc.sidewaysFriction;

@@ -68,7 +68,7 @@ public class WinWindow : MonoBehaviour {
     public void updateData() {
         int cstars = Globals.lastRace.stars;
         // Stars held before this race. The loop below draws them full at half alpha.
-        int cstarso = Globals.lastRace.oldStars;
+        int oldStars = Globals.lastRace.oldStars;
         Globals.cupEnabled = false;
         if (Globals.lastRace.pit || Globals.cupEnabled) {
             starsImages[3].gameObject.SetActive(true);
@@ -122,7 +122,7 @@ public class WinWindow : MonoBehaviour {
             c.a = 1f;
             starsImages [i].color = c;
 
-            if (i >= cstarso) {
+            if (i >= oldStars) {
                 starsImages[i].sprite = (i != 3) ? emptyStar : emptyCup;
             } else {
                 starsImages[i].sprite = (i != 3) ? fullStar : fullCup;

@@ -21,7 +21,7 @@ public class WinWindow3D : MonoBehaviour {
 
 	AudioSource audioSource;
 
-	float origZ;
+	float origY;
 
 	float[] borigZ = new float[3];
 
@@ -29,8 +29,7 @@ public class WinWindow3D : MonoBehaviour {
 		audioSource = GetComponent<AudioSource>();
 		// Caches values, then hides itself so the window starts closed.
 		gameObject.SetActive(false);
-		// origZ actually stores local y, the axis the window drops along.
-		origZ = transform.localPosition.y;
+		origY = transform.localPosition.y;
 		for (int i=0;i<3;i++) borigZ[i] = btns[i].transform.localPosition.z;
 	}
 
@@ -49,11 +48,11 @@ public class WinWindow3D : MonoBehaviour {
 	}
 
 	public void updateContent() {
-		int r = Globals.lastRace.stars;
-		int or = Globals.lastRace.oldStars;
+		int starCount = Globals.lastRace.stars;
+		int oldStarCount = Globals.lastRace.oldStars;
 
 		// Shows the hint only on level 12, the first time it earns stars.
-		if (Globals.currentLevel.ind==12 && r!=0 && or==0) {
+		if (Globals.currentLevel.ind==Globals.levelsInChapter && starCount!=0 && oldStarCount==0) {
 			Globals.game.gui.showHintUp(1, string.Empty);
 		}
 
@@ -79,19 +78,19 @@ public class WinWindow3D : MonoBehaviour {
 		audioSource.PlayOneShot(winSound);
 
 		// Titles cover 0 to 4 stars. Other counts keep the old title.
-		if (r==0) {
+		if (starCount==0) {
 			title.text = "FINISH!";
 		}
-		if (r==1) {
+		if (starCount==1) {
 			title.text = "NOT BAD!";
 		}    
-		if (r==2) {
+		if (starCount==2) {
 			title.text = "GOOD!";
 		}
-		if (r==3) {
+		if (starCount==3) {
 			title.text = "AWESOME!";
 		}
-		if (r==4) {
+		if (starCount==4) {
 			title.text = "GOLD WHEEL!";
 		}
 
@@ -100,9 +99,9 @@ public class WinWindow3D : MonoBehaviour {
 			stars[i].material = starEmptyMat;
 		}
 
-		// The drop starts from the first star and lights r stars.
+		// The drop starts from the first star and lights starCount stars.
 		cburst = 0;
-		maxburst = r;
+		maxburst = starCount;
 
 		StartCoroutine(starsDrop());
 
@@ -115,8 +114,8 @@ public class WinWindow3D : MonoBehaviour {
 		}
 
 		LeanTween.cancel(gameObject);
-		transform.localPosition = new Vector3(transform.localPosition.x, origZ + 6, transform.localPosition.z);
-		LeanTween.moveLocalY(gameObject, origZ, 1.0f).setEase(LeanTweenType.easeOutElastic).setUseEstimatedTime(true);
+		transform.localPosition = new Vector3(transform.localPosition.x, origY + 6, transform.localPosition.z);
+		LeanTween.moveLocalY(gameObject, origY, 1.0f).setEase(LeanTweenType.easeOutElastic).setUseEstimatedTime(true);
 	}
 
 	IEnumerator starsDrop() {

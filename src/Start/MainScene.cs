@@ -106,8 +106,7 @@ public static class MainScene
 	static CarController buildCar()
 	{
 		GameObject go = Build.obj("Car");
-		Rigidbody rb = go.AddComponent<Rigidbody>();
-		rb.mass = 1000f;
+		go.AddComponent<Rigidbody>().mass = 1000f;
 		Build.box(go, new Vector3(1.8f, 0.8f, 4f)).center = new Vector3(0f, 0.5f, 0f);
 
 		GameObject body = Build.part("Body", go.transform);
@@ -156,8 +155,7 @@ public static class MainScene
 		for (int i = 0; i < mods.mods.Length; i++)
 			mods.mods[i] = Build.part("Mod" + i, body.transform);
 
-		CarUserControl uc = go.AddComponent<CarUserControl>();
-		uc.backLights = Build.material("backLights");
+		go.AddComponent<CarUserControl>().backLights = Build.material("backLights");
 		CarAudio ca = go.AddComponent<CarAudio>();
 		ca.engineLoop = Build.clip("engineLoop");
 		ca.engineStart = Build.clip("engineStart");
