@@ -36,8 +36,7 @@ public class PaintPalette : MonoBehaviour {
 		int[] arrInds = new int[] {0, 1, 8, 2, 9, 14, 11, 3, 7, 16, 10, 5, 15, 18, 6, 12, 4, 17, 19, 13};
 
 		decalIcons = new Texture[Globals.levels.Length];
-		Texture[] decalTextures = Resources.LoadAll<Texture>("SkinIcons");
-		foreach (Texture tex in decalTextures) {
+		foreach (Texture tex in Resources.LoadAll<Texture>("SkinIcons")) {
 			// Icon names need an integer from the ninth character on. Otherwise int.Parse throws.
 			int ind = int.Parse(tex.name.Substring(8));
 			if (ind<decalIcons.Length) {
@@ -51,7 +50,7 @@ public class PaintPalette : MonoBehaviour {
 		ny = (int) Mathf.Ceil(colors.Length/nx);
 		for (int y = 0;y<ny;y++)
 			for (int x = 0; x<nx; x++) {
-				GameObject obj = (GameObject) Instantiate(swatchPrefab);
+				GameObject obj = Instantiate(swatchPrefab);
 				obj.transform.SetParent(transform);
 				// Centres each row on z. With nx 5 and gap 0.4, the columns sit at -0.8, -0.4, 0,
 				// 0.4 and 0.8.

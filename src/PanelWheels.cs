@@ -19,10 +19,10 @@ public class PanelWheels : MonoBehaviour {
 	void addWheel() {
 		// Fifteen per row: wheel 17 gets x=2, y=1, shifted by (-1.2, -0.5).
 		int x = wheels.Count % nx;
-		int y = Mathf.FloorToInt((float)((int)(wheels.Count / nx)));
-		GameObject ww = (GameObject)Instantiate(wheelPref);
-		ww.transform.SetParent(transform, false);
-		ww.transform.localPosition -= new Vector3(0.6f*x,0.5f*y, 0);
-		wheels.Add(ww);
+		int y = wheels.Count / nx;
+		GameObject wheel = Instantiate(wheelPref);
+		wheel.transform.SetParent(transform, false);
+		wheel.transform.localPosition -= new Vector3(0.6f*x,0.5f*y, 0);
+		wheels.Add(wheel);
 	}
 }

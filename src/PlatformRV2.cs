@@ -164,13 +164,13 @@ public class PlatformRV2 : Platform {
 			Quaternion rot = rb.rotation;
 			// The angles start from the initial rotation each time, so the other two angles never
 			// drift.
-			Vector3 vv = origRot;
+			Vector3 euler = origRot;
 			
-			if(axeR == Axe.X) vv.x = v;
-			if(axeR == Axe.Y) vv.y = v;
-			if(axeR == Axe.Z) vv.z = v;
+			if(axeR == Axe.X) euler.x = v;
+			if(axeR == Axe.Y) euler.y = v;
+			if(axeR == Axe.Z) euler.z = v;
 			
-			rot.eulerAngles = vv;
+			rot.eulerAngles = euler;
 			rb.MoveRotation(rot);
 		}
 		

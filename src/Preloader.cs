@@ -15,8 +15,7 @@ public class Preloader : MonoBehaviour {
 			txt.text = "so slow!";
 			yield return null;
 		}
-		AsyncOperation async = SceneManager.LoadSceneAsync(1);
-		StartCoroutine(loadLevelAsync(async));
+		StartCoroutine(loadLevelAsync(SceneManager.LoadSceneAsync(1)));
 	}
 	IEnumerator loadLevelAsync(AsyncOperation async){
 		Debug.Log("COROUTINE STEP: "+async.isDone);

@@ -37,8 +37,7 @@ public class Scene : MonoBehaviour
 	public void initLevel()
 	{
 		removeLevel();
-		GameObject model = Resources.Load<GameObject>("Levels/" + Globals.currentLevel.model);
-		level = (GameObject)Instantiate(model);
+		level = Instantiate(Resources.Load<GameObject>("Levels/" + Globals.currentLevel.model));
 		level.transform.SetParent(levelHolder, false);
 		level.SetActive(true);
 

@@ -8,12 +8,11 @@ public class SettingsPage : MonoBehaviour {
 	int currentSelect = 0;
 
 	float baseSelScaleX;
-	float baseSelPosX;
+	float baseSelPosZ;
 
 	void Start () {
 		baseSelScaleX = selection.localScale.x;
-		// baseSelPosX stores local z, the axis side items shift along.
-		baseSelPosX = selection.localPosition.z;
+		baseSelPosZ = selection.localPosition.z;
 	}
 
 	public void updateValues() {
@@ -51,13 +50,13 @@ public class SettingsPage : MonoBehaviour {
 		// and the offset is 0.5, toward +z for side 1.
 		if (items[currentSelect].side!=0) {
 			LeanTween.scaleX(selection.gameObject, 0.5f*baseSelScaleX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
-			if (items[currentSelect].side==1) LeanTween.moveLocalZ(selection.gameObject, baseSelPosX + 0.25f*baseSelScaleX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
-			else LeanTween.moveLocalZ(selection.gameObject, baseSelPosX - 0.25f*baseSelScaleX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
+			if (items[currentSelect].side==1) LeanTween.moveLocalZ(selection.gameObject, baseSelPosZ + 0.25f*baseSelScaleX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
+			else LeanTween.moveLocalZ(selection.gameObject, baseSelPosZ - 0.25f*baseSelScaleX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
 		} else {
 			// Restores full width only when it was narrowed.
 			if (selection.localScale.x != baseSelScaleX) {
 				LeanTween.scaleX(selection.gameObject, baseSelScaleX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
-				LeanTween.moveLocalZ(selection.gameObject, baseSelPosX, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
+				LeanTween.moveLocalZ(selection.gameObject, baseSelPosZ, 0.15f).setEase(LeanTweenType.easeInOutCirc).setUseEstimatedTime(true);
 			}
 		}
 	}

@@ -34,10 +34,10 @@ public class SimpleAutoCam : MonoBehaviour {
 		turnSpeed = 10;
 	}
 	
-	public void addOffsets(float p, float t, bool constr=true, bool reset = true) {
+	public void addOffsets(float yaw, float pitch, bool constr=true, bool reset = true) {
 		
-		offset.x += t;
-		offset.y += p;
+		offset.x += pitch;
+		offset.y += yaw;
 		
 		if(constr) {
 			// Pitch is clamped to -35..45 degrees only when constr is true. The fly-around passes
