@@ -115,7 +115,6 @@ public class CameraSwitcher : MonoBehaviour {
 		WaterWave.cam = current.transform;
 	}
 	public void toggleFreeCams(){
-		bool dof = true;
 		if(cameras[2].gameObject.activeSelf){
 			Globals.freeCams = false;
 			backToPlayerCam();
@@ -127,7 +126,7 @@ public class CameraSwitcher : MonoBehaviour {
 		}
 		DepthOfField dofc = cameras[2].gameObject.GetComponent<DepthOfField>();
 		// Depth of field ends up on exactly when free cameras are on.
-		dofc.enabled = Globals.freeCams == dof;
+		dofc.enabled = Globals.freeCams;
 	}
 	public void cinemaTargetToggle(){
 		LookAtSimple lf = cameras[2].gameObject.GetComponent<LookAtSimple>();
@@ -145,23 +144,23 @@ public class CameraSwitcher : MonoBehaviour {
 		cr.type = t;
 	}
 	public void cinemaDOFToggle(){
-		DepthOfField cif = cameras[2].gameObject.GetComponent<DepthOfField>();
-		cif.enabled = !cif.enabled;
+		DepthOfField dof = cameras[2].gameObject.GetComponent<DepthOfField>();
+		dof.enabled = !dof.enabled;
 	}
 	/// <summary>
 	/// Steps focal size by 0.01 with no bounds.
 	/// </summary>
 	public void cinemaDOF(bool v = false){
-		DepthOfField cif = cameras[2].gameObject.GetComponent<DepthOfField>();
+		DepthOfField dof = cameras[2].gameObject.GetComponent<DepthOfField>();
 		if(v){
-			cif.focalSize += 0.01f;
+			dof.focalSize += 0.01f;
 		}else{
-			cif.focalSize -= 0.01f;
+			dof.focalSize -= 0.01f;
 		}
 	}
 	public void cinemaSSAOToggle(){
-		ScreenSpaceAmbientOcclusion cif = cameras[2].gameObject.GetComponent<ScreenSpaceAmbientOcclusion>();
-		cif.enabled = !cif.enabled;
+		ScreenSpaceAmbientOcclusion ssao = cameras[2].gameObject.GetComponent<ScreenSpaceAmbientOcclusion>();
+		ssao.enabled = !ssao.enabled;
 	}
 	public void cinemaDefault(){
 		LookAtSimple lf = cameras[2].gameObject.GetComponent<LookAtSimple>();

@@ -304,13 +304,12 @@ public class CarController : CarSimpleController
                 m_WheelMeshes[i].transform.position = position;
                 if (isCaster)
                 {
-                    var qq = m_WheelMeshes[i].transform.parent.rotation;
+                    var camberedParent = m_WheelMeshes[i].transform.parent.rotation;
                     // Even-index wheels get negative camber and odd ones positive. The mesh's
                     // local rotation is the collider pose relative to that cambered parent.
-                    if (i % 2 == 0) qq *= Quaternion.Euler(0, 0, -camber);
-                    else qq *= Quaternion.Euler(0, 0, camber);
-                    Quaternion q33 = Quaternion.Inverse(qq) * quat;
-                    m_WheelMeshes[i].transform.localRotation = q33;
+                    if (i % 2 == 0) camberedParent *= Quaternion.Euler(0, 0, -camber);
+                    else camberedParent *= Quaternion.Euler(0, 0, camber);
+                    m_WheelMeshes[i].transform.localRotation = Quaternion.Inverse(camberedParent) * quat;
                 }
                 else
                 {

@@ -51,7 +51,7 @@ public class CarSimpleController : MonoBehaviour
     private Vector3 lastPos = Vector3.zero;
     private int timeToEnableRestores = 60 * Globals.fps;
     private int framesToJit = 0;
-    private bool ch = false;
+    private bool jitUp = false;
     internal bool started;
     protected bool finished;
     private Vector3 buoyancyCentreOffset = new Vector3(0, 0.2f, 0);
@@ -327,17 +327,16 @@ public class CarSimpleController : MonoBehaviour
             // axis.
             if (isCaster)
             {
-                var localc = m_WheelMeshes[i].transform.parent.rotation;
+                var camberedParent = m_WheelMeshes[i].transform.parent.rotation;
                 if (i % 2 == 0)
                 {
-                    localc = localc * Quaternion.Euler(0, 0, -camber);
+                    camberedParent = camberedParent * Quaternion.Euler(0, 0, -camber);
                 }
                 else
                 {
-                    localc = localc * Quaternion.Euler(0, 0, camber);
+                    camberedParent = camberedParent * Quaternion.Euler(0, 0, camber);
                 }
-                var localqua = Quaternion.Inverse(localc) * quat;
-                m_WheelMeshes[i].transform.localRotation = localqua;
+                m_WheelMeshes[i].transform.localRotation = Quaternion.Inverse(camberedParent) * quat;
             }
             else
             {
@@ -435,7 +434,7 @@ public class CarSimpleController : MonoBehaviour
         travelDist += (m_Rigidbody.position - lastPos).magnitude;
         lastPos = m_Rigidbody.position;
         // Travel distance is saved when raceTime is a non-zero multiple of 600.
-        if (raceTime != 0 && raceTime % (10*60) == 0)
+        if (raceTime != 0 && raceTime % (10*Globals.fps) == 0)
         {
             Globals.setTravelDist(travelDist);
         }
@@ -455,7 +454,7 @@ public class CarSimpleController : MonoBehaviour
         // Globals.fps.
         if (grounded && raceTime > timeToEnableRestores)
         {
-            if (raceTime % (2 * 60) == 0)
+            if (raceTime % (2 * Globals.fps) == 0)
             {
                 restorePosition = m_Rigidbody.transform.position;
             }
@@ -537,7 +536,7 @@ public class CarSimpleController : MonoBehaviour
         // Triggers every 4th step and alternates up and down, so the body shakes without drifting.
         if (framesToJit <= 0)
         {
-            if (ch)
+            if (jitUp)
             {
                 body.Translate(0, 0.002f, 0);
             }
@@ -545,7 +544,7 @@ public class CarSimpleController : MonoBehaviour
             {
                 body.Translate(0, -0.002f, 0);
             }
-            ch = !ch;
+            jitUp = !jitUp;
             framesToJit = 4;
         }
         framesToJit -= 1;
@@ -674,12 +673,12 @@ public class CarSimpleController : MonoBehaviour
     private bool isFloating = false;
 
     /// <summary>
-    /// Shares framesToJit and ch with the shake in Move, but with a larger step.
+    /// Shares framesToJit and jitUp with the shake in Move, but with a larger step.
     /// </summary>
     protected void jitjit(){
         if (framesToJit <= 0)
         {
-            if (ch)
+            if (jitUp)
             {
                 body.Translate(0, 0.005f, 0);
             }
@@ -687,7 +686,7 @@ public class CarSimpleController : MonoBehaviour
             {
                 body.Translate(0, -0.005f, 0);
             }
-            ch = !ch;
+            jitUp = !jitUp;
             framesToJit = 4;
         }
         framesToJit -= 1;
@@ -852,10 +851,10 @@ public class CarSimpleController : MonoBehaviour
         // This clears every LeanTween call pending on this game object, not only an earlier shift
         // timer.
         LeanTween.cancel(gameObject);
-        LeanTween.delayedCall(gameObject, 0.1f, doneShfit);
+        LeanTween.delayedCall(gameObject, 0.1f, doneShift);
     }
 
-    void doneShfit()
+    void doneShift()
     {
         shifting = false;
     }
@@ -992,9 +991,8 @@ public class CarSimpleController : MonoBehaviour
         // (this is done in retrospect - revs are not used in force/power calcs)
         float gearNumFactor = 1/(float) NoOfGears;
         float f = Mathf.Abs(onGroundSpeed / topSpeed);
-        float b = gearNumFactor;
         // Position within the current gear band, from 0 at its lower edge to 1 at its upper edge.
-        float shiftFactor = Mathf.InverseLerp(gearNumFactor * m_GearNum, b * (m_GearNum + 1), f);
+        float shiftFactor = Mathf.InverseLerp(gearNumFactor * m_GearNum, gearNumFactor * (m_GearNum + 1), f);
         m_GearFactor = Mathf.Lerp(m_GearFactor, shiftFactor, Time.deltaTime * 10);
         float gearF = (float)m_GearNum / (float)NoOfGears;
         // Index 3 of 6 sweeps Revs from 0.6 to 0.9 across its band.

@@ -194,13 +194,13 @@ public class CarUserControl : MonoBehaviour
 
         float ga = GPInput.GetAxis(GameAxes.Turn);
         float ac = GPInput.GetAxis(GameAxes.Gas);
-        float gdz = 0.2f;
+        float turnDeadZone = 0.2f;
         // Analog mode nearly removes the steering dead zone. The gas dead zone stays at 0.1.
-        if (analog) gdz = 0.01f;
+        if (analog) turnDeadZone = 0.01f;
         if (Inputs.gamepadEnabled){
-			if (Math.Abs(ga) > gdz || Math.Abs(ac) > 0.1f)
+			if (Math.Abs(ga) > turnDeadZone || Math.Abs(ac) > 0.1f)
 			{
-					if (Math.Abs(ga) > gdz)
+					if (Math.Abs(ga) > turnDeadZone)
 					{
 						turnAxis = ga;
 					}

@@ -111,9 +111,7 @@ public class GhostTrack {
 	static public string[] toStr(List<GhostPoint> track) {
 		string[] res = new string[6*track.Count];
 		int ri = 0;
-		GhostPoint tp;
-		foreach(GhostPoint p in track) {
-			tp = p;
+		foreach(GhostPoint tp in track) {
 			res[ri] = tp.x.ToString("F2");
 			res[ri+1] = tp.y.ToString("F2");
 			res[ri+2] = tp.z.ToString("F2");
